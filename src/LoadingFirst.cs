@@ -12,6 +12,7 @@ public class LoadingFirst : MonoBehaviour {
     public Transform Player;
 
     void Start () {
+        PlayGamesPlatform.Activate();
         GameManager.isMSGamePlay = false;
        Time.timeScale = 1;
         a = 1.665f;
