@@ -116,6 +116,7 @@ namespace Spine
                 textMeshDmg[i].Commit();
                 textMeshCrit[i].Commit();
                 textMeshAtkSpeed[i].Commit();
+                textMeshBullet[i].Commit();
             }
         }
 
@@ -342,12 +343,12 @@ namespace Spine
                 if (GameManager.levelGun[i] == 0)
                 {
                     TextMeshName[i].text = nameWp[i] + "  LV 1";
-                    TextMeshName[i].ToString();
+                    TextMeshName[i].Commit();
                 }
                 else
                 {
                     TextMeshName[i].text = nameWp[i] + "  LV " + GameManager.levelGun[i];
-                    TextMeshName[i].ToString();
+                    TextMeshName[i].Commit();
                 }
             }
         }
