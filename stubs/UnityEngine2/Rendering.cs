@@ -83,6 +83,14 @@ namespace UnityEngine
                 cam.y + (p.y / Screen.height * 2f - 1f) * h, cam.z + p.z);
         }
 
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 cam = transform.position;
+            float h = orthographicSize, w = h * aspect;
+            return new Vector3(((p.x - cam.x) / w + 1f) / 2f * Screen.width,
+                ((p.y - cam.y) / h + 1f) / 2f * Screen.height, p.z - cam.z);
+        }
+
         public Ray ScreenPointToRay(Vector3 p)
         {
             return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), new Vector3(0f, 0f, 1f));
