@@ -10,6 +10,9 @@ public class Reporter : MonoBehaviour
     /// <summary>How many of the lines the last OnGUIDraw showed.</summary>
     public int shownLines;
 
+    // The viewer stays across scene loads.
+    void Awake() { DontDestroyOnLoad(gameObject); }
+
     void OnEnable() { Application.logMessageReceived += Capture; }
 
     void OnDisable() { Application.logMessageReceived -= Capture; }
