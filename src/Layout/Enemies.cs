@@ -168,7 +168,7 @@ public static partial class Layout
         GameObject go = Plain(name);
         go.tag = tag;
         go.layer = LayerMask.NameToLayer("Item");
-        go.AddComponent<Rigidbody2D>().gravityScale = 1;
+        go.AddComponent<Rigidbody2D>().gravityScale = 2;   // three bounces end well within the 4.5 s before it homes
         go.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
         CoinDrop drop = go.AddComponent<CoinDrop>();
         drop.type = type;

@@ -197,7 +197,6 @@ public static partial class Layout
     static GameObject SkillButton(int skill, Transform parent, GameObject player, float x, float y)
     {
         tk2dUIItem item = Button("BtnSkill" + (skill + 1), parent, player, "OnclickSkill" + (skill + 1), x, y);
-        item.gameObject.AddComponent<BoxCollider>();
         IconSkillController icon = item.gameObject.AddComponent<IconSkillController>();
         icon.idSkill = skill;
         icon.clipSkill = Clipped("Cooldown", item.transform, new Rect(0, 0, 1, 1));
