@@ -4,82 +4,61 @@ namespace Heyzap
 {
     public delegate void HZAdDisplayListener(string state, string tag);
 
-    public static class HZInterstitialAd
+    /// <summary>One kind of ad: loaded by Fetch, used up by Show.</summary>
+    public class HZAdKind
     {
-        public static bool loaded;
-        public static int shows;
-        static HZAdDisplayListener listener;
+        public bool loaded;
+        public int shows;
+        public HZAdDisplayListener listener;
+        readonly bool rewarded;
 
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Init()
+        public HZAdKind(bool rewarded)
         {
+            this.rewarded = rewarded;
             UnityEngine.Engine.Cleared += () => { loaded = false; shows = 0; listener = null; };
         }
 
-        public static void SetDisplayListener(HZAdDisplayListener displayListener) { listener = displayListener; }
-
-        public static void Fetch()
+        void Tell(string state)
         {
-            loaded = true;
-            if (listener != null) listener("available", "default");
+            if (listener != null) listener(state, "default");
         }
 
-        public static bool IsAvailable() { return loaded; }
+        public void Fetch()
+        {
+            loaded = true;
+            Tell("available");
+        }
 
-        public static void Show()
+        public void Show()
         {
             if (!loaded)
             {
-                if (listener != null) listener("failed", "default");
+                Tell("failed");
                 return;
             }
             loaded = false;
             shows++;
-            if (listener != null)
-            {
-                listener("show", "default");
-                listener("hide", "default");
-            }
+            Tell("show");
+            if (rewarded) Tell("incentivized_result_complete");
+            Tell("hide");
         }
+    }
+
+    public static class HZInterstitialAd
+    {
+        public static readonly HZAdKind ad = new HZAdKind(false);
+        public static void SetDisplayListener(HZAdDisplayListener listener) { ad.listener = listener; }
+        public static void Fetch() { ad.Fetch(); }
+        public static bool IsAvailable() { return ad.loaded; }
+        public static void Show() { ad.Show(); }
     }
 
     public static class HZIncentivizedAd
     {
-        public static bool loaded;
-        public static int shows;
-        static HZAdDisplayListener listener;
-
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Init()
-        {
-            UnityEngine.Engine.Cleared += () => { loaded = false; shows = 0; listener = null; };
-        }
-
-        public static void SetDisplayListener(HZAdDisplayListener displayListener) { listener = displayListener; }
-
-        public static void Fetch()
-        {
-            loaded = true;
-            if (listener != null) listener("available", "default");
-        }
-
-        public static bool IsAvailable() { return loaded; }
-
-        public static void Show()
-        {
-            if (!loaded)
-            {
-                if (listener != null) listener("failed", "default");
-                return;
-            }
-            loaded = false;
-            shows++;
-            if (listener != null)
-            {
-                listener("show", "default");
-                listener("incentivized_result_complete", "default");
-                listener("hide", "default");
-            }
-        }
+        public static readonly HZAdKind ad = new HZAdKind(true);
+        public static void SetDisplayListener(HZAdDisplayListener listener) { ad.listener = listener; }
+        public static void Fetch() { ad.Fetch(); }
+        public static bool IsAvailable() { return ad.loaded; }
+        public static void Show() { ad.Show(); }
     }
 }
