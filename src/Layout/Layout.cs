@@ -44,22 +44,19 @@ public static partial class Layout
         return mesh;
     }
 
-    /// <summary>A button: a sprite with a tk2dUIItem whose click reaches target's handler by name.</summary>
-    public static tk2dUIItem Button(string name, Transform parent, GameObject target, string onClick, float x = 0, float y = 0)
+    /// <summary>
+    /// A button as tk2d makes one: a sprite with a box collider and a tk2dUIItem whose click reaches target's handler
+    /// (with the item as argument where the handler takes one); index >= 0 adds an IndexController.
+    /// </summary>
+    public static tk2dUIItem Button(string name, Transform parent, GameObject target, string onClick,
+        float x = 0, float y = 0, int index = -1)
     {
         GameObject go = Sprite(name, parent, name, x, y).gameObject;
         go.AddComponent<BoxCollider>();
         tk2dUIItem item = go.AddComponent<tk2dUIItem>();
         item.sendMessageTarget = target;
         item.SendMessageOnClickMethodName = onClick;
-        return item;
-    }
-
-    /// <summary>A button that carries an IndexController index.</summary>
-    public static tk2dUIItem Button(string name, Transform parent, GameObject target, string onClick, int index, float x = 0, float y = 0)
-    {
-        tk2dUIItem item = Button(name, parent, target, onClick, x, y);
-        item.gameObject.AddComponent<IndexController>().index = index;
+        if (index >= 0) go.AddComponent<IndexController>().index = index;
         return item;
     }
 

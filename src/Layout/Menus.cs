@@ -30,7 +30,7 @@ public static partial class Layout
     {
         GameObject menu = Node("Menu");
         menu.AddComponent<MenuController>().taptostart = Sprite("taptostart", menu.transform, "taptostart", 0, -3f).gameObject;
-        MenuButton("btnPlay", menu.transform, menu, "OnclickPlay");
+        Button("btnPlay", menu.transform, menu, "OnclickPlay");
     }
 
     static void BuildLoading(int type)
@@ -48,20 +48,5 @@ public static partial class Layout
         bar.SetSprite("loading bar");
         bar.ClipRect = new Rect(-1, 0, 1, 1);
         return bar;
-    }
-
-    // A button as tk2d makes one: a sprite with a box collider and a tk2dUIItem whose click reaches
-    // target's handler (with the item as argument where the handler takes one); index >= 0 adds an
-    // IndexController.
-    static tk2dUIItem MenuButton(string name, Transform parent, GameObject target, string onClick,
-        float x = 0, float y = 0, int index = -1)
-    {
-        GameObject go = Sprite(name, parent, name, x, y).gameObject;
-        go.AddComponent<BoxCollider>();
-        tk2dUIItem item = go.AddComponent<tk2dUIItem>();
-        item.sendMessageTarget = target;
-        item.SendMessageOnClickMethodName = onClick;
-        if (index >= 0) go.AddComponent<IndexController>().index = index;
-        return item;
     }
 }

@@ -41,13 +41,13 @@ public static partial class Layout
         GameObject board = Sprite("boardStage", root.transform, "board").gameObject;
         for (int i = 0; i < 10; i++)
         {
-            GameObject stage = MenuButton("Stage" + i, board.transform, null, "OnclickMyself", -3f + (i % 5) * 1.5f, 0.8f - (i / 5) * 1.6f).gameObject;
+            GameObject stage = Button("Stage" + i, board.transform, null, "OnclickMyself", -3f + (i % 5) * 1.5f, 0.8f - (i / 5) * 1.6f).gameObject;
             StageController sc = stage.AddComponent<StageController>();
             sc.idStage = i;
             sc.textMeshStage = Text("textStage", stage.transform);
             sc.LockStage = Sprite("Lock", stage.transform, "lock").gameObject;
         }
-        MenuButton("btnCloseStage", board.transform, root, "OnclickClose", 4f, 2.5f);
+        Button("btnCloseStage", board.transform, root, "OnclickClose", 4f, 2.5f);
         return root;
     }
 
@@ -60,8 +60,8 @@ public static partial class Layout
         Transform b = c.board.transform;
         c.btnAll = new[]
         {
-            MenuButton("tabMission", b, root, "OnclickBtnAll", -2f, 3f, 0).gameObject,
-            MenuButton("tabDaily", b, root, "OnclickBtnAll", 2f, 3f, 1).gameObject,
+            Button("tabMission", b, root, "OnclickBtnAll", -2f, 3f, 0).gameObject,
+            Button("tabDaily", b, root, "OnclickBtnAll", 2f, 3f, 1).gameObject,
         };
         // Tab 0 opens first: its sprite shows it chosen and its collider is off.
         c.btnAll[0].GetComponent<tk2dSprite>().SetSprite("Btn_2");
@@ -73,7 +73,7 @@ public static partial class Layout
         c.pointRed.AddComponent<PointRedController>();
         c.pointRed1 = Sprite("pointRedDaily", c.btnAll[1].transform, "point red", 1f, 0.3f).gameObject;
         c.pointRed1.AddComponent<PointRedController>();
-        c.btnclose = MenuButton("btnCloseMission", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
+        c.btnclose = Button("btnCloseMission", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
         return root;
     }
 
@@ -89,10 +89,10 @@ public static partial class Layout
         c.spritePage = Enumerable.Range(0, 4).Select(i => Sprite("page" + i, b, "btn-1", -0.75f + i * 0.5f, -2.5f)).ToArray();
         c.textMeshtitle = Text("textTitle", b, "", 0, 3f);
         c.textMeshPrice = Text("textPrice", b, "", 0, -1.8f);
-        c.btnPay = MenuButton("btnPay", b, root, "OnclickPay", 0, -1.8f).gameObject;
-        MenuButton("btnNextPack", b, root, "OnclickNext", 4f, 0);
-        MenuButton("btnPrevPack", b, root, "OnclickBack", -4f, 0);
-        c.btnclose = MenuButton("btnClosePack", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
+        c.btnPay = Button("btnPay", b, root, "OnclickPay", 0, -1.8f).gameObject;
+        Button("btnNextPack", b, root, "OnclickNext", 4f, 0);
+        Button("btnPrevPack", b, root, "OnclickBack", -4f, 0);
+        c.btnclose = Button("btnClosePack", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
         return root;
     }
 
@@ -105,10 +105,10 @@ public static partial class Layout
         Transform b = c.board.transform;
         for (int i = 0; i < 4; i++)
         {
-            MenuButton("BuyCoin" + i, b, root, "OnclickBuyCoin", -3f + i * 2f, 1f, i);
-            MenuButton("BuyGem" + i, b, root, "OnclickBuyGem", -3f + i * 2f, -1.5f, i);
+            Button("BuyCoin" + i, b, root, "OnclickBuyCoin", -3f + i * 2f, 1f, i);
+            Button("BuyGem" + i, b, root, "OnclickBuyGem", -3f + i * 2f, -1.5f, i);
         }
-        c.btnclose = MenuButton("btnCloseStore", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
+        c.btnclose = Button("btnCloseStore", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
         return root;
     }
 
@@ -126,8 +126,8 @@ public static partial class Layout
         c.bonusHP.SetActive(false);
         c.bonusGem.SetActive(false);
         c.textMesh = Text("textGift", b, "", 0, -1f);
-        MenuButton("btnWatch", b, root, "OnclickWatch", 0, -2.5f);
-        c.btnclose = MenuButton("btnCloseGift", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
+        Button("btnWatch", b, root, "OnclickWatch", 0, -2.5f);
+        c.btnclose = Button("btnCloseGift", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
         return root;
     }
 
@@ -148,11 +148,11 @@ public static partial class Layout
         c.textMeshLevelAfter = Text("levelAfter", c.FrameItemAfter.transform, "", 0, 0.8f);
         c.spriteInfoAfter = MenuInfoIcons("iconAfter", c.FrameItemAfter.transform);
         c.textMeshInfoAfter = MenuInfoTexts("infoAfter", c.FrameItemAfter.transform);
-        c.btnUpgrade = MenuButton("btnUpgrade", c.board, root, "OnclickUpgrade", 0, -2.5f).GetComponent<tk2dSprite>();
+        c.btnUpgrade = Button("btnUpgrade", c.board, root, "OnclickUpgrade", 0, -2.5f).GetComponent<tk2dSprite>();
         c.textMeshUpgrade = Text("label", c.btnUpgrade.transform, "", 0, 0.15f);
         c.spriteCoinAndGem = Sprite("coinOrGem", c.btnUpgrade.transform, "gem", -0.4f, -0.2f);
         c.textMeshPrice = Text("price", c.btnUpgrade.transform, "", 0.2f, -0.2f);
-        c.btnclose = MenuButton("btnCloseUpgrade", c.board, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
+        c.btnclose = Button("btnCloseUpgrade", c.board, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
         return root;
     }
 

@@ -24,27 +24,27 @@ public static partial class Layout
         // Counters and the popup buttons.
         map.textMeshCoin = Text("textCoin", t, "0", -1.5f, 4.5f);
         map.textmeshGem = Text("textGem", t, "0", 1.5f, 4.5f);
-        MenuButton("btnShopCoinGem", t, root, "OnclickShopCoinGem", 3f, 4.5f);
-        GameObject mission = MenuButton("btnMission", t, root, "OnclickMission", 7.5f, 2f).gameObject;
+        Button("btnShopCoinGem", t, root, "OnclickShopCoinGem", 3f, 4.5f);
+        GameObject mission = Button("btnMission", t, root, "OnclickMission", 7.5f, 2f).gameObject;
         map.pointRed = Sprite("pointRed", mission.transform, "point red", 0.3f, 0.3f).gameObject;
         map.pointRed.AddComponent<PointRedController>();
-        map.packIcon = MenuButton("btnPack", t, root, "OnclickPack", 7.5f, 0.5f).gameObject;
-        map.Gift = MenuButton("btnGift", t, root, "OnclickGift", 7.5f, -1f).gameObject;
+        map.packIcon = Button("btnPack", t, root, "OnclickPack", 7.5f, 0.5f).gameObject;
+        map.Gift = Button("btnGift", t, root, "OnclickGift", 7.5f, -1f).gameObject;
 
         // Settings: sound, music and language drop out of the settings button and back.
         map.stbtn = Node("stbtn", t, -7.5f, 2.8f);
-        MenuButton("btnSetting", map.stbtn.transform, root, "OnclickSetting");
-        map.btnSound = MenuButton("btnSound", map.stbtn.transform, root, "OnclickSound").gameObject;
-        map.btnMusic = MenuButton("btnMusic", map.stbtn.transform, root, "OnclickMusic").gameObject;
-        map.btnLanguage = MenuButton("btnLanguage", map.stbtn.transform, root, "OpenSelectLanguage").gameObject;
+        Button("btnSetting", map.stbtn.transform, root, "OnclickSetting");
+        map.btnSound = Button("btnSound", map.stbtn.transform, root, "OnclickSound").gameObject;
+        map.btnMusic = Button("btnMusic", map.stbtn.transform, root, "OnclickMusic").gameObject;
+        map.btnLanguage = Button("btnLanguage", map.stbtn.transform, root, "OpenSelectLanguage").gameObject;
 
         map.socialBtn = Node("socialBtn", t, -7.5f, 0);
-        MenuButton("btnRate", map.socialBtn.transform, root, "OnclickRate", 0, -1f);
-        MenuButton("btnRank", map.socialBtn.transform, root, "OnClickRank", 0, -2f);
-        MenuButton("btnFB", map.socialBtn.transform, root, "OnClickFB", 0, -3f);
+        Button("btnRate", map.socialBtn.transform, root, "OnclickRate", 0, -1f);
+        Button("btnRank", map.socialBtn.transform, root, "OnClickRank", 0, -2f);
+        Button("btnFB", map.socialBtn.transform, root, "OnClickFB", 0, -3f);
 
-        map.btnShop = MenuButton("btnShop", t, root, "OnclickShop", 7.5f, -3.5f).gameObject;
-        map.btnBack = MenuButton("btnBack", t, root, "OnclickBack", 7.5f, 4.5f).gameObject;
+        map.btnShop = Button("btnShop", t, root, "OnclickShop", 7.5f, -3.5f).gameObject;
+        map.btnBack = Button("btnBack", t, root, "OnclickBack", 7.5f, 4.5f).gameObject;
         map.btnBack.SetActive(false);
 
         // The six planets (stages idMap*10 .. idMap*10+9), each with its boss button (stage 60 + idMap).
@@ -52,17 +52,17 @@ public static partial class Layout
         {
             // Map1 reports to the hub, which also takes the tutorial pointer off it; the others to themselves.
             GameObject planet = i == 0
-                ? MenuButton("Map1", t, root, "OnclickMap1", -5f, 1f).gameObject
-                : MenuButton("Map" + (i + 1), t, null, "OnclickMap", -5f + i * 2f, i % 2 == 0 ? 1f : -1f).gameObject;
+                ? Button("Map1", t, root, "OnclickMap1", -5f, 1f).gameObject
+                : Button("Map" + (i + 1), t, null, "OnclickMap", -5f + i * 2f, i % 2 == 0 ? 1f : -1f).gameObject;
             MapController mc = planet.AddComponent<MapController>();
             mc.idMap = i;
             mc.selectMap = map;
             mc.Planet = Sprite("Planet", planet.transform, "planet" + (i + 1)).gameObject;
             mc.textMeshStage = Text("textStage", planet.transform, "", 0, -0.8f);
-            mc.stBoss = MenuButton("Boss" + (i + 1), planet.transform, root, "OnclickBoss", 0, 0.8f, 60 + i).gameObject;
+            mc.stBoss = Button("Boss" + (i + 1), planet.transform, root, "OnclickBoss", 0, 0.8f, 60 + i).gameObject;
             if (i == 0) map.Map1 = planet.transform;
         }
-        MenuButton("btnEndless", t, root, "OnclickEndLess", 0, -3.5f);
+        Button("btnEndless", t, root, "OnclickEndLess", 0, -3.5f);
         map.DOWN = Node("DOWN", t, 0, -5f).transform;
 
         // The language picker and its confirmation, both hidden until asked for.
@@ -70,12 +70,12 @@ public static partial class Layout
         LanguageDialogController ldc = picker.AddComponent<LanguageDialogController>();
         string[] langs = { "English", "Espanol", "Portuge", "Chinese", "Indonesia", "ThaiLand", "VietNam", "Korean", "Japan" };
         for (int i = 0; i < langs.Length; i++)
-            MenuButton("lang" + langs[i], picker.transform, picker, "Select" + langs[i], -4f + (i % 3) * 4f, 2f - (i / 3) * 1.5f);
-        MenuButton("btnCloseLanguage", picker.transform, picker, "CloseDialog", 5.5f, 3.5f);
+            Button("lang" + langs[i], picker.transform, picker, "Select" + langs[i], -4f + (i % 3) * 4f, 2f - (i / 3) * 1.5f);
+        Button("btnCloseLanguage", picker.transform, picker, "CloseDialog", 5.5f, 3.5f);
         GameObject confirm = Node("ConfirmLanguage", t);
         confirm.AddComponent<DialogConfirmLanguage>();
-        MenuButton("btnLanguageOk", confirm.transform, confirm, "OnclickOk", -1.5f, -1f);
-        MenuButton("btnLanguageCancel", confirm.transform, confirm, "OnclickCancel", 1.5f, -1f);
+        Button("btnLanguageOk", confirm.transform, confirm, "OnclickOk", -1.5f, -1f);
+        Button("btnLanguageCancel", confirm.transform, confirm, "OnclickCancel", 1.5f, -1f);
         confirm.SetActive(false);
         ldc.dialogConfirm = confirm;
         map._dialogLanguage = picker;
@@ -98,7 +98,7 @@ public static partial class Layout
         sc.textMeshTitle = new TextMeshPro[4];
         for (int i = 0; i < 4; i++)
         {
-            sc.btnShopAll[i] = MenuButton("tab" + tabs[i], t, shop, "OnclickBtnShopAll", -1f + i * 2f, 3.5f, i).gameObject;
+            sc.btnShopAll[i] = Button("tab" + tabs[i], t, shop, "OnclickBtnShopAll", -1f + i * 2f, 3.5f, i).gameObject;
             sc.textMeshTitle[i] = Node("title", sc.btnShopAll[i].transform).AddComponent<TextMeshPro>();
             sc.textMeshTitle[i].text = tabs[i].ToUpper();
         }
@@ -224,14 +224,14 @@ public static partial class Layout
         for (int i = 0; i < 3; i++)
         {
             c.btnPet[i] = Sprite("Pet" + i, page.transform, "equip", 2f, 2.2f - i * 1.2f).gameObject;
-            GameObject buy = MenuButton("BuyPet" + i, c.btnPet[i].transform, page, "OnclickBuyEquipPet", 2.2f, 0, i).gameObject;
+            GameObject buy = Button("BuyPet" + i, c.btnPet[i].transform, page, "OnclickBuyEquipPet", 2.2f, 0, i).gameObject;
             c.btnBuyEquip[i] = buy;
             c.textMeshPrice[i] = Text("price", buy.transform, prices[i]).gameObject;
             c.textMeshBuyEquip[i] = Text("label", buy.transform);
         }
         GameObject potion = Sprite("Potion", page.transform, "equip", 2f, -1.4f).gameObject;
         c.textMeshHP = Text("textHp", potion.transform, "0", -0.8f, 0);
-        MenuButton("btnBuyHp", potion.transform, page, "OnclickBuyHp", 2.2f, 0);
+        Button("btnBuyHp", potion.transform, page, "OnclickBuyHp", 2.2f, 0);
         c.Equiped = Sprite("Equiped", page.transform, "equiped").transform;
         page.SetActive(false);
         return page;
@@ -262,9 +262,9 @@ public static partial class Layout
         for (int i = 0; i < count; i++)
         {
             MenuRow r = rows[i] = new MenuRow();
-            r.row = MenuButton(item + i, page.transform, page, onClickRow, 2f, 2.2f - i * 0.9f, i).gameObject;
+            r.row = Button(item + i, page.transform, page, onClickRow, 2f, 2.2f - i * 0.9f, i).gameObject;
             Transform row = r.row.transform;
-            r.upgrade = MenuButton("Upgrade" + item + i, row, page, "OnclickUpgrade", 2.2f, 0, i).gameObject;
+            r.upgrade = Button("Upgrade" + item + i, row, page, "OnclickUpgrade", 2.2f, 0, i).gameObject;
             r.label = Text("label", r.upgrade.transform);
             r.bar = Node("bar", r.upgrade.transform, 0, -0.3f).AddComponent<tk2dClippedSprite>();
             r.bar.SetSprite("bar");
