@@ -400,6 +400,19 @@ namespace Spine
             Offset = new float[8];
         }
 
+        /// <summary>An attachment showing the region, with the region's size and trim.</summary>
+        public RegionAttachment(string name, AtlasRegion region) : this(name)
+        {
+            Path = region.name;
+            RendererObject = region;
+            RegionOffsetX = region.offsetX;
+            RegionOffsetY = region.offsetY;
+            RegionWidth = region.width;
+            RegionHeight = region.height;
+            RegionOriginalWidth = region.originalWidth;
+            RegionOriginalHeight = region.originalHeight;
+        }
+
         public float X { get; set; }
         public float Y { get; set; }
         public float Rotation { get; set; }
@@ -463,16 +476,7 @@ namespace Spine
             }
             if (region == null)
                 throw new ArgumentException("Region not found in atlas: " + path + " (region attachment: " + name + ")");
-            RegionAttachment attachment = new RegionAttachment(name);
-            attachment.Path = path;
-            attachment.RendererObject = region;
-            attachment.RegionOffsetX = region.offsetX;
-            attachment.RegionOffsetY = region.offsetY;
-            attachment.RegionWidth = region.width;
-            attachment.RegionHeight = region.height;
-            attachment.RegionOriginalWidth = region.originalWidth;
-            attachment.RegionOriginalHeight = region.originalHeight;
-            return attachment;
+            return new RegionAttachment(name, region);
         }
     }
 }

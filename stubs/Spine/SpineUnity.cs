@@ -213,15 +213,7 @@ namespace Spine.Unity.Modules.AttachmentTools
         {
             if (string.IsNullOrEmpty(attachmentName)) throw new ArgumentException("attachmentName can't be null or empty.", "attachmentName");
             if (region == null) throw new ArgumentNullException("region");
-            RegionAttachment attachment = new RegionAttachment(attachmentName);
-            attachment.RendererObject = region;
-            attachment.Path = region.name;
-            attachment.RegionOffsetX = region.offsetX;
-            attachment.RegionOffsetY = region.offsetY;
-            attachment.RegionWidth = region.width;
-            attachment.RegionHeight = region.height;
-            attachment.RegionOriginalWidth = region.originalWidth;
-            attachment.RegionOriginalHeight = region.originalHeight;
+            RegionAttachment attachment = new RegionAttachment(attachmentName, region);
             attachment.Rotation = rotation;
             attachment.Width = region.originalWidth * scale;
             attachment.Height = region.originalHeight * scale;

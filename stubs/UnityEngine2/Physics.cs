@@ -86,7 +86,8 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance, layerMask);
         }
 
-        static bool SlabCast(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t, out Vector3 normal)
+        // Where a ray first enters an axis-aligned box (the slab test); 2D casts use it with z = 0.
+        internal static bool SlabCast(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t, out Vector3 normal)
         {
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             normal = -d;

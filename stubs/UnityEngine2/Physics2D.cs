@@ -168,7 +168,7 @@ namespace UnityEngine
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 c.GetBox(out Vector2 min, out Vector2 max);
-                if (!SlabCast(origin, d, min - half, max + half, out float t, out Vector2 normal)) continue;
+                if (!Physics.SlabCast(origin, d, min - half, max + half, out float t, out Vector3 normal)) continue;
                 if (t > distance || t >= bestT) continue;
                 bestT = t;
                 Vector2 p = origin + d * t;
@@ -176,33 +176,6 @@ namespace UnityEngine
                 best = new RaycastHit2D { collider = c, point = p, normal = normal, distance = t };
             }
             return best;
-        }
-
-        static bool SlabCast(Vector2 o, Vector2 d, Vector2 min, Vector2 max, out float t, out Vector2 normal)
-        {
-            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-            normal = -d;
-            for (int axis = 0; axis < 2; axis++)
-            {
-                float oa = axis == 0 ? o.x : o.y, da = axis == 0 ? d.x : d.y;
-                float lo = axis == 0 ? min.x : min.y, hi = axis == 0 ? max.x : max.y;
-                if (Math.Abs(da) < 1e-9f)
-                {
-                    if (oa < lo || oa > hi) { t = 0f; return false; }
-                    continue;
-                }
-                float t1 = (lo - oa) / da, t2 = (hi - oa) / da;
-                if (t1 > t2) (t1, t2) = (t2, t1);
-                if (t1 > enter)
-                {
-                    enter = t1;
-                    normal = axis == 0 ? new Vector2(-Math.Sign(da), 0f) : new Vector2(0f, -Math.Sign(da));
-                }
-                exit = Math.Min(exit, t2);
-            }
-            t = Math.Max(enter, 0f);
-            if (enter <= 0f) normal = -d;
-            return exit >= 0f && enter <= exit;
         }
 
         internal static bool LayersCollide(int a, int b) => !ignored[a & 31, b & 31];
