@@ -15,9 +15,9 @@ public class CombatTests : GameTest
     public void SkillCooldownTurnsItsButtonOffAndLocksOtherActions()
     {
         GameHost g = Hand.Play(0);
-        Assert.False(Hand.On("BtnSkill3"));
+        Assert.False(Ui.On("BtnSkill3"));
         g.Tap("BtnSkill1");
-        Assert.Equal("13", Hand.Text(g, "BtnSkill1/Cooldown/TextCooldown"));
+        Assert.Equal("13", g.Text("BtnSkill1/Cooldown/TextCooldown"));
         Assert.Throws<ArgumentException>(() => g.Tap("BtnSkill1"));
         g.Tap("BtnSkill2");
         g.Tap("BtnJump");
@@ -29,11 +29,11 @@ public class CombatTests : GameTest
         g.Wait(0.3f);
         Assert.True(HeroY(g) > -1.5f);
         g.Wait(6f);
-        Assert.Equal("6", Hand.Text(g, "BtnSkill1/Cooldown/TextCooldown"));
+        Assert.Equal("6", g.Text("BtnSkill1/Cooldown/TextCooldown"));
         g.Wait(5.9f);
         Assert.Throws<ArgumentException>(() => g.Find("BtnSkill1/Cooldown"));
         g.Tap("BtnSkill1");
-        Assert.Equal("13", Hand.Text(g, "BtnSkill1/Cooldown/TextCooldown"));
+        Assert.Equal("13", g.Text("BtnSkill1/Cooldown/TextCooldown"));
     }
 
     [Fact]
@@ -54,14 +54,14 @@ public class CombatTests : GameTest
             {
                 if (c) Assert.InRange(hp[e] - e.HealthMaxEnemy, 408, 510);
                 else Assert.InRange(hp[e] - e.HealthMaxEnemy, 272, 340);
-                Assert.True(Hand.On("Combo"));
+                Assert.True(Ui.On("Combo"));
                 crit |= c;
                 plain |= !c;
             }
         });
         Assert.True(plain && crit);
         g.Wait(3.1f);
-        Assert.False(Hand.On("Combo"));
+        Assert.False(Ui.On("Combo"));
     }
 
     [Fact]
@@ -70,8 +70,8 @@ public class CombatTests : GameTest
         GameManager.idSkin = 7;
         GameManager.levelSkin[7] = 10;
         GameHost g = Hand.Play(0);
-        for (int i = 0; i < 240 && !Hand.On("TextMeshMiss(Clone)"); i++) g.Wait(0.25f);
-        Assert.Equal("MISS", Hand.Text(g, "TextMeshMiss(Clone)/Text"));
+        for (int i = 0; i < 240 && !Ui.On("TextMeshMiss(Clone)"); i++) g.Wait(0.25f);
+        Assert.Equal("MISS", g.Text("TextMeshMiss(Clone)/Text"));
         Assert.True(HealthBar(g) < 0);
     }
 
@@ -85,11 +85,11 @@ public class CombatTests : GameTest
         GameManager.Exp = exp;
         GameManager.idPet = pet;
         GameHost g = Hand.Play(0);
-        Assert.Equal(pet == 0, Hand.On("Pet0(Clone)"));
+        Assert.Equal(pet == 0, Ui.On("Pet0(Clone)"));
         Hand.Fight(g, () => GameManager.progressMission[0] > 0);
         Assert.Equal(wantLevel, GameManager.levelPlayer);
         Assert.Equal(wantExp, GameManager.Exp);
-        Assert.Equal(wantLevel.ToString(), Hand.Text(g, "TextLevel"));
+        Assert.Equal(wantLevel.ToString(), g.Text("TextLevel"));
         Assert.Equal(wantLevel > level, Played("levelUp"));
     }
 
@@ -101,7 +101,7 @@ public class CombatTests : GameTest
         g.Wait(2.2f);
         for (int i = 0; i < 80 && !Played("lazePet"); i++) g.Wait(0.25f);
         Assert.Contains(Hand.Foes(), e => e.ClipHealthEnemy.ClipRect.x > 0);
-        Assert.False(Hand.On("Combo"));
+        Assert.False(Ui.On("Combo"));
     }
 
     [Fact]
@@ -109,14 +109,14 @@ public class CombatTests : GameTest
     {
         GameManager.totalHP = 1;
         GameHost g = Hand.Play(0);
-        Assert.Equal("1", Hand.Text(g, "TextHP"));
+        Assert.Equal("1", g.Text("TextHP"));
         for (int n = 0; n < 2; n++)
         {
             for (int i = 0; i < 240 && HealthBar(g) == 0; i++) g.Wait(0.25f);
             g.Tap("BtnHp");
             Assert.Equal(n == 0, HealthBar(g) == 0);
             Assert.Equal(0, GameManager.totalHP);
-            Assert.Equal("0", Hand.Text(g, "TextHP"));
+            Assert.Equal("0", g.Text("TextHP"));
         }
     }
 
@@ -127,7 +127,7 @@ public class CombatTests : GameTest
     {
         GameHost g = Hand.Play(stage);
         g.Tap("BtnGun");
-        Assert.True(Hand.On("SystemBullet"));
+        Assert.True(Ui.On("SystemBullet"));
         g.Wait(2.6f);
         EnemyController foe = null;
         float hp = 0;
@@ -138,9 +138,9 @@ public class CombatTests : GameTest
             g.Tap("BtnGun");
             g.Wait(0.3f);
         });
-        Assert.Equal("7 / 8", Hand.Text(g, "TextBullet"));
+        Assert.Equal("7 / 8", g.Text("TextBullet"));
         Assert.Equal(hurts, foe.HealthMaxEnemy < hp);
-        Assert.Equal(!hurts, Hand.On("shield(Clone)"));
+        Assert.Equal(!hurts, Ui.On("shield(Clone)"));
     }
 
     [Fact]
@@ -152,12 +152,12 @@ public class CombatTests : GameTest
             g.Tap("BtnGun");
             g.Wait(0.45f);
         }
-        Assert.Equal("0 / 8", Hand.Text(g, "TextBullet"));
-        for (int i = 0; i < 16 && Hand.Text(g, "TextBullet") == "0 / 8"; i++) g.Wait(0.1f);
-        Assert.Equal("1 / 8", Hand.Text(g, "TextBullet"));
-        Assert.True(Hand.On("Bullet0") && !Hand.On("Bullet1"));
+        Assert.Equal("0 / 8", g.Text("TextBullet"));
+        for (int i = 0; i < 16 && g.Text("TextBullet") == "0 / 8"; i++) g.Wait(0.1f);
+        Assert.Equal("1 / 8", g.Text("TextBullet"));
+        Assert.True(Ui.On("Bullet0") && !Ui.On("Bullet1"));
         g.Tap("BtnAttack");
-        Assert.False(Hand.On("SystemBullet"));
+        Assert.False(Ui.On("SystemBullet"));
     }
 
     [Fact]
@@ -173,13 +173,13 @@ public class CombatTests : GameTest
         g.Wait(0.2f);
         Assert.Equal(255, All("BulletRM1(Clone)").Single().GetComponent<BulletController>().damageBullet);
         g.Wait(0.6f);
-        Assert.Equal("4 / 4", Hand.Text(g, "TextBullet"));
+        Assert.Equal("4 / 4", g.Text("TextBullet"));
         g.Down("BtnGun");
         g.Wait(2.1f);
         Assert.Equal(0f, g.Find("PowerGun6").GetComponent<tk2dClippedSprite>().ClipRect.x);
         g.Up("BtnGun");
         g.Wait(0.2f);
-        Assert.Equal("0 / 4", Hand.Text(g, "TextBullet"));
+        Assert.Equal("0 / 4", g.Text("TextBullet"));
         Assert.Equal(255 * 4 / 2, All("BulletRM2(Clone)").Single().GetComponent<BulletController>().damageBullet);
         Assert.Equal(-1f, g.Find("PowerGun6").GetComponent<tk2dClippedSprite>().ClipRect.x);
     }

@@ -26,9 +26,6 @@ static class Hand
         GameManager.levelSkin[5] = 10;
     }
 
-    public static bool On(string name) => Engine.AllObjects().Any(x => x.name == name && x.activeInHierarchy);
-    public static string Text(GameHost g, string path) => g.Find(path).GetComponent<tk2dTextMesh>().CommittedText;
-    public static string Scene() => SceneManager.GetActiveScene().name;
     public static EnemyController[] Foes() =>
         GameManager.AllEnemy.Where(e => e).Select(e => e.GetComponent<EnemyController>()).ToArray();
 
@@ -40,7 +37,7 @@ static class Hand
             Transform hero = g.Find("Player").transform;
             EnemyController foe = Foes().Where(e => !e.isdeath)
                 .OrderBy(e => Mathf.Abs(e.transform.position.x - hero.position.x)).FirstOrDefault();
-            if (foe == null || !On("Joystick")) { g.Wait(0.25f); continue; }
+            if (foe == null || !Ui.On("Joystick")) { g.Wait(0.25f); continue; }
             float dx = foe.transform.position.x - hero.position.x;
             string arrow = dx > 0 ? "BtnRight" : "BtnLeft";
             g.Down(arrow);
@@ -59,17 +56,17 @@ public class GamePlayTests : GameTest
     public void NormalStageWavesKillsExpAndWin()
     {
         GameHost g = Hand.Play(0);
-        Assert.Equal("Stage 1", Hand.Text(g, "TextStage"));
-        Assert.Equal("3", Hand.Text(g, "TextMaxWave"));
+        Assert.Equal("Stage 1", g.Text("TextStage"));
+        Assert.Equal("3", g.Text("TextMaxWave"));
         g.Wait(2.2f);
         Assert.Equal(2, GameManager.AllEnemy.Count);
-        Assert.Equal("Wave 1", Hand.Text(g, "TextWave"));
-        Hand.Fight(g, () => Hand.On("SystemWin"));
-        Assert.Equal("Wave 3", Hand.Text(g, "TextWave"));
+        Assert.Equal("Wave 1", g.Text("TextWave"));
+        Hand.Fight(g, () => Ui.On("SystemWin"));
+        Assert.Equal("Wave 3", g.Text("TextWave"));
         Assert.Equal(7, GameManager.progressMission[0]);
         Assert.Equal(70, GameManager.Exp);
         Assert.True(GameManager.coinDrop > 0);
-        Assert.Equal("7", Hand.Text(g, "SystemWin(Clone)/Board/TextKill"));
+        Assert.Equal("7", g.Text("SystemWin(Clone)/Board/TextKill"));
         Assert.Equal(1, GameManager.key_stage);
         Assert.Equal(1, GameManager.stage);
         Assert.Equal(1, GameManager.progressMission[5]);
@@ -80,8 +77,8 @@ public class GamePlayTests : GameTest
     {
         Hand.Strong();
         GameHost g = Hand.Play(60);
-        Assert.Equal("Boss 1", Hand.Text(g, "TextStage"));
-        Assert.Equal("", Hand.Text(g, "TextMaxWave"));
+        Assert.Equal("Boss 1", g.Text("TextStage"));
+        Assert.Equal("", g.Text("TextMaxWave"));
         g.Wait(2.1f);
         Assert.Equal("Enemy21(Clone)", Assert.Single(GameManager.AllEnemy).name);
         Hand.Fight(g, () => GameManager.progressMission[3] == 1);
@@ -89,10 +86,10 @@ public class GamePlayTests : GameTest
         g.Wait(1.5f);
         g.Up("BtnLeft");
         g.Wait(3f);
-        Assert.Equal("Boss 1 Complete", Hand.Text(g, "Board/TextStage"));
-        Assert.False(Hand.On("BtnNext"));
+        Assert.Equal("Boss 1 Complete", g.Text("Board/TextStage"));
+        Assert.False(Ui.On("BtnNext"));
         g.Wait(5f);
-        Assert.False(Hand.On("Coin(Clone)"));
+        Assert.False(Ui.On("Coin(Clone)"));
         Assert.True(GameManager.coinDrop >= 6 * 65 && GameManager.gemDrop >= 2);
         Assert.Equal(60, GameManager.stage);
         Assert.Equal(0, GameManager.key_stage);
@@ -103,7 +100,7 @@ public class GamePlayTests : GameTest
     {
         Hand.Strong();
         GameHost g = Hand.Play(66);
-        Assert.Equal("Black Hole", Hand.Text(g, "TextStage"));
+        Assert.Equal("Black Hole", g.Text("TextStage"));
         g.Wait(2.05f);
         Assert.Single(GameManager.AllEnemy);
         g.Wait(0.8f);
@@ -119,34 +116,34 @@ public class GamePlayTests : GameTest
         GameHost g = Hand.Play(0);
         g.Tap("BtnPause");
         Assert.Equal(0, Time.timeScale);
-        Assert.False(Hand.On("Joystick"));
+        Assert.False(Ui.On("Joystick"));
         g.Wait(3f);
         Assert.Empty(GameManager.AllEnemy);
         g.Tap("BtnSound");
         g.Tap("BtnMusic");
         Assert.Equal(0, GameManager.key_sound);
         Assert.Equal(0, GameManager.key_music);
-        Assert.True(Hand.On("OffSound") && Hand.On("OffMusic"));
+        Assert.True(Ui.On("OffSound") && Ui.On("OffMusic"));
         Assert.True(g.Find("UIGamePlay").GetComponent<AudioSource>().mute);
         g.Tap("BtnMusic");
         Assert.Equal(1, GameManager.key_music);
-        Assert.False(Hand.On("OffMusic"));
+        Assert.False(Ui.On("OffMusic"));
         g.Tap("BtnContinue");
         Assert.Equal(0, Time.timeScale);
         g.Wait(0.3f);
         Assert.Equal(1, Time.timeScale);
-        Assert.False(Hand.On("systemPause(Clone)"));
-        Assert.True(Hand.On("Joystick"));
+        Assert.False(Ui.On("systemPause(Clone)"));
+        Assert.True(Ui.On("Joystick"));
         Assert.False(g.Find("UIGamePlay").GetComponent<AudioSource>().mute);
         g.Tap("BtnPause");
         g.Tap("BtnReplay");
-        Assert.Equal("LoadingGamePlay", Hand.Scene());
+        Assert.Equal("LoadingGamePlay", Ui.Scene());
         g.Wait(2.6f);
-        Assert.Equal("GamePlay", Hand.Scene());
-        Assert.Equal("Stage 1", Hand.Text(g, "TextStage"));
+        Assert.Equal("GamePlay", Ui.Scene());
+        Assert.Equal("Stage 1", g.Text("TextStage"));
         g.Tap("BtnPause");
         g.Tap("BtnMenu");
-        Assert.Equal("LoadingShop", Hand.Scene());
+        Assert.Equal("LoadingShop", Ui.Scene());
     }
 
     [Theory]
@@ -158,16 +155,16 @@ public class GamePlayTests : GameTest
         Hand.Strong();
         GameManager.bonusStage[0] = cleared;
         GameHost g = Hand.Play(0);
-        Hand.Fight(g, () => Hand.On("SystemWin"));
-        Assert.Equal("Stage 1 Complete", Hand.Text(g, "Board/TextStage"));
-        Assert.Equal(coins.ToString(), Hand.Text(g, "TextCoin"));
-        Assert.Equal(gems.ToString(), Hand.Text(g, "TextGem"));
-        Assert.Equal("(+" + GameManager.coinDrop + ")", Hand.Text(g, "TextCoinDrop"));
+        Hand.Fight(g, () => Ui.On("SystemWin"));
+        Assert.Equal("Stage 1 Complete", g.Text("Board/TextStage"));
+        Assert.Equal(coins.ToString(), g.Text("TextCoin"));
+        Assert.Equal(gems.ToString(), g.Text("TextGem"));
+        Assert.Equal("(+" + GameManager.coinDrop + ")", g.Text("TextCoinDrop"));
         Assert.Equal(coins + GameManager.coinDrop, GameManager.totalCoin);
         Assert.Equal(gems + GameManager.gemDrop, GameManager.totalGem);
         Assert.Equal(1, GameManager.bonusStage[0]);
         g.Tap(button);
-        Assert.Equal(scene, Hand.Scene());
+        Assert.Equal(scene, Ui.Scene());
         Assert.Equal(stage, GameManager.stage);
     }
 
@@ -178,16 +175,16 @@ public class GamePlayTests : GameTest
     {
         GameHost g = Hand.Play(stage);
         g.Wait(2f);
-        for (int i = 0; i < 120 && !Hand.On("SystemLose"); i++) g.Wait(0.25f);
-        Assert.Equal(title, Hand.Text(g, "Board/TextStage"));
-        Assert.Equal("0", Hand.Text(g, "TextCoin"));
-        Assert.Equal("0", Hand.Text(g, "TextGem"));
-        Assert.Equal("0", Hand.Text(g, "TextKill"));
-        Assert.False(Hand.On("Joystick"));
+        for (int i = 0; i < 120 && !Ui.On("SystemLose"); i++) g.Wait(0.25f);
+        Assert.Equal(title, g.Text("Board/TextStage"));
+        Assert.Equal("0", g.Text("TextCoin"));
+        Assert.Equal("0", g.Text("TextGem"));
+        Assert.Equal("0", g.Text("TextKill"));
+        Assert.False(Ui.On("Joystick"));
         Assert.Equal(1, GameManager.progressMission[6]);
         Assert.Contains(AudioController.Instance.source.Played, p => p.clip.name == "lose");
         g.Tap(button);
-        Assert.Equal(scene, Hand.Scene());
+        Assert.Equal(scene, Ui.Scene());
         Assert.Equal(stage, GameManager.stage);
     }
 }

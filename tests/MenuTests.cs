@@ -7,18 +7,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 
-/// <summary>Screen reading shared by the menu and shop tests.</summary>
-static class Ui
-{
-    /// <summary>Saves the state the test set (the saved progress) and opens the hub.</summary>
-    public static GameHost Hub() { GameManager.Save(); return GameHost.Open("Shop"); }
-    public static bool On(string name) => Engine.AllObjects().Any(o => o.name == name && o.activeInHierarchy);
-    public static string Text(this GameHost g, string name) => g.Find(name).GetComponent<tk2dTextMesh>().CommittedText;
-    public static string Sprite(this GameHost g, string name) => g.Find(name).GetComponent<tk2dBaseSprite>().CurrentSpriteName;
-    public static string Scene() => SceneManager.GetActiveScene().name;
-    public static string LastSound() => AudioController.Instance.source.Played.Last().clip.name;
-}
-
 public class MenuTests : GameTest
 {
     public MenuTests() { GameManager.Tutorial = 5; GameManager.countPack = 1; }

@@ -6,30 +6,11 @@ using Xunit;
 
 public class ProgressTests : GameTest
 {
-    static string Scene => SceneManager.GetActiveScene().name;
-    static string Text(GameHost g, string name) => g.Find(name).GetComponent<tk2dTextMesh>().CommittedText;
-    static string SpriteOf(GameHost g, string name) => g.Find(name).GetComponent<tk2dBaseSprite>().CurrentSpriteName;
     static string Pointer(GameHost g) => g.Find("Tutorial(Clone)").transform.parent.name;
 
     static void Taps(GameHost g, params string[] names)
     {
         foreach (string name in names) { g.Tap(name); g.Wait(1); }
-    }
-
-    // Runs at the nearest enemy and attacks until the win board shows.
-    static void FightToWin(GameHost g)
-    {
-        for (int i = 0; i < 300 && !g.Show().Contains("SystemWin"); i++)
-        {
-            float x = g.Find("Player").transform.position.x;
-            GameObject e = GameManager.AllEnemy.Where(o => o).OrderBy(o => Mathf.Abs(o.transform.position.x - x)).FirstOrDefault();
-            if (e != null && Mathf.Abs(e.transform.position.x - x) > 1.2f)
-            {
-                string arrow = e.transform.position.x > x ? "BtnRight" : "BtnLeft";
-                g.Down(arrow); g.Wait(0.2f); g.Up(arrow);
-            }
-            else { g.Tap("BtnAttack"); g.Wait(0.3f); }
-        }
     }
 
     [Fact]
@@ -38,7 +19,7 @@ public class ProgressTests : GameTest
         GameHost g = GameHost.Open("Shop");
         Taps(g, "Map1", "Stage0");
         g.Wait(3);
-        Assert.Equal("GamePlay", Scene);
+        Assert.Equal("GamePlay", Ui.Scene());
         Assert.Equal("BtnAttack", Pointer(g));
         Taps(g, "BtnAttack", "BtnGun", "BtnGun");
         Assert.Equal("BtnGun", Pointer(g));
@@ -48,10 +29,10 @@ public class ProgressTests : GameTest
         Assert.Equal(1, GameManager.Tutorial);
         Taps(g, "BtnSkill1");
         Assert.NotEmpty(GameManager.AllEnemy);
-        FightToWin(g);
+        Hand.Fight(g, () => Ui.On("SystemWin(Clone)"));
         Assert.Throws<ArgumentException>(() => g.Find("SystemWin(Clone)/Board/BtnNext"));
         g.Tap("BtnHome"); g.Wait(3);
-        Assert.Equal("Shop", Scene);
+        Assert.Equal("Shop", Ui.Scene());
         Assert.Equal(0, GameManager.levelWeapon[2]);
         var steps = new (string tap, int tutorial)[] { ("btnShop", 1), ("UpgradeWeapon0", 1), ("btnUpgrade", 2),
             ("btnCloseUpgrade", 2), ("tabGun", 2), ("UpgradeGun0", 2), ("btnUpgrade", 3), ("btnCloseUpgrade", 4),
@@ -66,7 +47,7 @@ public class ProgressTests : GameTest
         Assert.Equal("Stage1", Pointer(g));
         Taps(g, "Stage1");
         Assert.Equal(1, GameManager.stage);
-        Assert.Equal("LoadingGamePlay", Scene);
+        Assert.Equal("LoadingGamePlay", Ui.Scene());
     }
 
     [Fact]
@@ -81,7 +62,7 @@ public class ProgressTests : GameTest
             "btnLanguage", "langEspanol", "btnLanguageOk", "Map1", "Stage0");
         g.Wait(3);
         Taps(g, "BtnGun", "BtnGun");
-        Assert.Equal("GamePlay", Scene);
+        Assert.Equal("GamePlay", Ui.Scene());
         Assert.Equal(5, GameManager.TutorialNoSave);
         Assert.NotEmpty(GameManager.AllEnemy);
         string file = PlayerPrefs.FilePath;
@@ -96,13 +77,13 @@ public class ProgressTests : GameTest
         Assert.Equal(0, GameManager.TutorialNoSave);
         Taps(g, "btnPlay");
         g.Wait(3);
-        Assert.Equal("Shop", Scene);
-        Assert.Equal("800", Text(g, "textCoin"));
-        Assert.Equal("btn_sound off", SpriteOf(g, "btnSound"));
-        Assert.Equal("btn_music off", SpriteOf(g, "btnMusic"));
-        Assert.Equal("es", SpriteOf(g, "btnLanguage"));
+        Assert.Equal("Shop", Ui.Scene());
+        Assert.Equal("800", g.Text("textCoin"));
+        Assert.Equal("btn_sound off", g.Sprite("btnSound"));
+        Assert.Equal("btn_music off", g.Sprite("btnMusic"));
+        Assert.Equal("es", g.Sprite("btnLanguage"));
         Taps(g, "btnShop");
-        Assert.Equal("PUNCH  LV 2", Text(g, "Weapon0/name"));
+        Assert.Equal("PUNCH  LV 2", g.Text("Weapon0/name"));
     }
 
     [Fact]
@@ -164,8 +145,8 @@ public class ProgressTests : GameTest
     {
         GameHost g = GameHost.Open("GamePlay");
         g.Wait(1);
-        Assert.Equal("Stage 1", Text(g, "TextStage"));
-        Assert.Equal("1", Text(g, "TextLevel"));
+        Assert.Equal("Stage 1", g.Text("TextStage"));
+        Assert.Equal("1", g.Text("TextLevel"));
         g.Find("Player/Wp0(Clone)");
     }
 
