@@ -38,7 +38,7 @@ public class SystemLoseController : MonoBehaviour {
 		textMeshGemdrop.text = "(+" + GameManager.gemDrop.ToString () + ")";
 		textMeshGemdrop.Commit ();
 		textMeshKill.text = countKillE.ToString ();
-		textMeshKill.Commit ();
+		textMeshKill.ToString ();
 		if (GameManager.Tutorial == 1) {
 			btnReplay.SetActive (false);
 		}

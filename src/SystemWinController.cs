@@ -80,7 +80,7 @@ public class SystemWinController : MonoBehaviour {
 		textMeshGemDrop.text = "(+" + GameManager.gemDrop.ToString () + ")";
 		textMeshGemDrop.Commit ();
 		textMeshKill.text = countKillE.ToString ();
-		textMeshKill.Commit ();
+		textMeshKill.ToString ();
 		if (GameManager.Tutorial == 1) {
 			btnReplay.SetActive (false);
 			btnNext.SetActive (false);

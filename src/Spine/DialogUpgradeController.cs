@@ -847,7 +847,6 @@ namespace Spine
 				}
 				this.textMeshUpgrade.Commit();
 			}
-			for (int i = 0; i < this.textMeshInfoNow.Length; i++) { this.textMeshInfoNow[i].Commit(); this.textMeshInfoAfter[i].Commit(); }
 		}
 		/// <summary>
 		/// Stat tables store level 1 at index 0. The current stats therefore read index level - 1
@@ -941,7 +940,6 @@ namespace Spine
 				}
 				this.textMeshUpgrade.Commit();
 			}
-			for (int i = 0; i < this.textMeshInfoNow.Length; i++) { this.textMeshInfoNow[i].Commit(); this.textMeshInfoAfter[i].Commit(); }
 		}
 		/// <summary>
 		/// Uses the same level - 1 / level indexing as SetTextInfoWeapon. Guns always show all four
@@ -1016,7 +1014,6 @@ namespace Spine
 				this.spriteCoinAndGem.SetSprite("coin copy");
 				this.textMeshUpgrade.Commit();
 			}
-			for (int i = 0; i < this.textMeshInfoNow.Length; i++) { this.textMeshInfoNow[i].Commit(); this.textMeshInfoAfter[i].Commit(); }
 		}
 		/// <summary>
 		/// Uses the same level - 1 / level indexing as the weapon stats, for skin levels 1 to 9.

@@ -192,7 +192,7 @@ namespace Spine
 			textMeshCoin.Commit();
 
 			textmeshGem.text = GameManager.totalGem.ToString();
-			textmeshGem.Commit();
+			textmeshGem.ToString();
 
 			ShowPointRed();
 		}

@@ -116,7 +116,6 @@ namespace Spine
                 textMeshDmg[i].Commit();
                 textMeshCrit[i].Commit();
                 textMeshAtkSpeed[i].Commit();
-                textMeshBullet[i].Commit();
             }
         }
 
@@ -343,12 +342,12 @@ namespace Spine
                 if (GameManager.levelGun[i] == 0)
                 {
                     TextMeshName[i].text = nameWp[i] + "  LV 1";
-                    TextMeshName[i].Commit();
+                    TextMeshName[i].ToString();
                 }
                 else
                 {
                     TextMeshName[i].text = nameWp[i] + "  LV " + GameManager.levelGun[i];
-                    TextMeshName[i].Commit();
+                    TextMeshName[i].ToString();
                 }
             }
         }

@@ -260,12 +260,12 @@ namespace Spine
                 {
                     // A locked skin is labelled LV 1 to match the level-1 stats it displays.
                     TextMeshName[i].text = nameSkin[i] + "  LV 1";
-                    TextMeshName[i].Commit();
+                    TextMeshName[i].ToString();
                 }
                 else
                 {
                     TextMeshName[i].text = nameSkin[i] + "  LV " + GameManager.levelSkin[i].ToString();
-                    TextMeshName[i].Commit();
+                    TextMeshName[i].ToString();
                 }
             }
         }

@@ -294,12 +294,12 @@ namespace Spine
                 {
                     // A locked weapon is labelled LV 1 to match the level-1 stats it displays.
                     TextMeshName[i].text = nameWp[i] + "  LV 1";
-                    TextMeshName[i].Commit();
+                    TextMeshName[i].ToString();
                 }
                 else
                 {
                     TextMeshName[i].text = nameWp[i] + "  LV " + GameManager.levelWeapon[i].ToString();
-                    TextMeshName[i].Commit();
+                    TextMeshName[i].ToString();
                 }
             }
         }

@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit (tk2d): sprites that record their sprite name, color, scale and clip rect, text meshes that
-// show their text after Commit, UI items that send their down/up/click messages, and a timed sprite animator.
+// show their text by the end of the frame it was set in (at once after Commit), UI items that send their down/up/click messages, and a timed sprite animator.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -38,12 +39,21 @@ public class tk2dTextMesh : MonoBehaviour
     [SerializeField] Color _color = Color.white;
     [SerializeField] Vector3 _scale = Vector3.one;
 
-    /// <summary>The text to show; it shows after Commit().</summary>
-    public string text { get { return _text; } set { _text = value ?? ""; } }
+    /// <summary>Meshes whose text was set this frame; committed at the end of it, as tk2d's update manager does.</summary>
+    static readonly List<tk2dTextMesh> queued = new List<tk2dTextMesh>();
+
+    static tk2dTextMesh()
+    {
+        Engine.LateStep += (dt, udt) => { foreach (tk2dTextMesh mesh in queued.ToArray()) mesh.Commit(); queued.Clear(); };
+        Engine.Cleared += queued.Clear;
+    }
+
+    /// <summary>The text to show; it shows at the end of the frame, or at once after Commit().</summary>
+    public string text { get { return _text; } set { _text = value ?? ""; if (!queued.Contains(this)) queued.Add(this); } }
     public Color color { get { return _color; } set { _color = value; } }
     public Vector3 scale { get { return _scale; } set { _scale = value; } }
 
-    /// <summary>The text on screen: the text at the last Commit().</summary>
+    /// <summary>The text on screen: the text at the last commit.</summary>
     public string CommittedText { get { return committedText; } }
 
     public void Commit()
