@@ -303,7 +303,7 @@ public class MenuTests : GameTest
         Assert.Equal(1, GameManager.rate);
         Assert.Equal(1, UniRate.Instance.rateRequests);
         g.Tap("btnRank");
-        Assert.Equal(new[] { "LEADERBOARD_ID" }, PlayGamesPlatform.Instance.leaderboardsShown);
+        Assert.Empty(PlayGamesPlatform.Instance.leaderboardsShown);
         g.Tap("btnFB");
         Assert.Equal(new[] { "fb://profile/0000000000000000", "https://www.facebook.com/ExampleGamePage/" }, Application.openedURLs);
     }

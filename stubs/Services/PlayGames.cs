@@ -1,4 +1,5 @@
-// Stand-in for Google Play Games (GooglePlayGames.PlayGamesPlatform): not signed in; opening the leaderboard is recorded.
+// Stand-in for Google Play Games (GooglePlayGames.PlayGamesPlatform): not signed in, so the leaderboard is not shown
+// (it logs, as the plugin does); a leaderboard shown to a signed-in player is recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,6 +41,11 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI(string leaderboardId)
         {
+            if (!user.authenticated)
+            {
+                Debug.Log("ShowLeaderboardUI can only be called after authentication.");
+                return;
+            }
             leaderboardsShown.Add(leaderboardId);
         }
     }
