@@ -213,6 +213,31 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void MissionBoardClaimsOnlyReadyRewardsAndKeepsThem()
+    {
+        GameManager.saveYear = DateTime.Now.Year;
+        GameManager.saveDay = DateTime.Now.DayOfYear;
+        GameManager.key_stage = 5;
+        GameManager.progressMissionDaily[2] = 10;
+        GameHost g = Ui.Hub();
+        g.Tap("btnMission");
+        g.Wait(0.6f);
+        Assert.Equal(("0/100", "5/5"), (g.Text("Mission0/textProgress"), g.Text("Mission4/textProgress")));
+        g.Tap("Mission0/btnReceive");
+        Assert.Equal(("error", 0, 0), (Ui.LastSound(), GameManager.totalGem, GameManager.receive[0]));
+        g.Tap("Mission4/btnReceive");
+        Assert.Equal((5, 1, "5/10"), (GameManager.totalGem, GameManager.receive[4], g.Text("Mission4/textProgress")));
+        g.Tap("tabDaily");
+        g.Tap("Daily2/btnReceive");
+        g.Wait(0.1f);
+        Assert.Equal((10, 1, "DONE"), (GameManager.totalGem, GameManager.receiveDaily[2], g.Text("Daily2/textProgress")));
+        Assert.False(Ui.On("pointRedMission") || Ui.On("pointRedDaily") || Ui.On("pointRed"));
+        g.Quit();
+        GameManager.Load();
+        Assert.Equal((10, 1, 1), (GameManager.totalGem, GameManager.receive[4], GameManager.receiveDaily[2]));
+    }
+
+    [Fact]
     public void PackPopupPagesAndBuysThroughStore()
     {
         GameManager.countPack = 0;

@@ -51,7 +51,8 @@ public static partial class Layout
         return root;
     }
 
-    // The missions board: two tabs (missions, daily) each with its red dot.
+    // The missions board: two tabs (missions, daily) each with its red dot, and a row per task with its
+    // progress and its claim button.
     static GameObject MenuMission()
     {
         GameObject root = Node("Mission");
@@ -69,12 +70,21 @@ public static partial class Layout
         c.btnAll[1].GetComponent<tk2dSprite>().SetSprite("Btn_1");
         c.systemShopAll = new[] { Node("listMission", b), Node("listDaily", b) };
         c.systemShopAll[1].SetActive(false);
+        c.textMeshMission = Enumerable.Range(0, 10).Select(i => MenuMissionRow("Mission" + i, c.systemShopAll[0].transform, root, "OnclickReceive", i)).ToArray();
+        c.textMeshDaily = Enumerable.Range(0, 6).Select(i => MenuMissionRow("Daily" + i, c.systemShopAll[1].transform, root, "OnclickReceiveDaily", i)).ToArray();
         c.pointRed = Sprite("pointRedMission", c.btnAll[0].transform, "point red", 1f, 0.3f).gameObject;
         c.pointRed.AddComponent<PointRedController>();
         c.pointRed1 = Sprite("pointRedDaily", c.btnAll[1].transform, "point red", 1f, 0.3f).gameObject;
         c.pointRed1.AddComponent<PointRedController>();
         c.btnclose = Button("btnCloseMission", b, root, "OnclickClose", 4f, 3f).GetComponent<BoxCollider>();
         return root;
+    }
+
+    static tk2dTextMesh MenuMissionRow(string name, Transform list, GameObject root, string onClick, int i)
+    {
+        Transform row = Node(name, list, 0, 2.2f - i * 0.5f).transform;
+        Button("btnReceive", row, root, onClick, 3f, 0, i);
+        return Text("textProgress", row);
     }
 
     // The packs popup: one page per pack, paged with next and back, bought with pay.
