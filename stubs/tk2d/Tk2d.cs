@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit (tk2d): sprites that record their sprite name, color, scale and clip rect, text meshes that
-// show their text by the end of the frame it was set in (at once after Commit), UI items that send their down/up/click messages, and a timed sprite animator.
+// show their text by the end of the frame it was set in (at once after Commit), UI items that send their
+// down/up/click messages, and a timed sprite animator.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
