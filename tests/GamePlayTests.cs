@@ -96,6 +96,17 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
+    public void LastBossTypeTakesStageStatsOnANormalStage()
+    {
+        GameHost g = Hand.Play(3);
+        EnemyController boss = UnityEngine.Object.Instantiate((GameObject)Resources.Load("Enemy/26")).GetComponent<EnemyController>();
+        boss.typeOfEnemy = 29;
+        g.Wait(0.05f);
+        Assert.Equal(12000 * 1.4f, boss.HealthMaxEnemy);
+        Assert.Equal(320, boss.damageEnemy);
+    }
+
+    [Fact]
     public void EndlessModeSpawnsBurstsOfTougherFoes()
     {
         Hand.Strong();

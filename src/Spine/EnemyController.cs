@@ -40,7 +40,7 @@ namespace Spine
         /// <summary>
         /// Base health per typeOfEnemy, multiplied by hesoH for the stage.
         /// </summary>
-        float[] healthAllEnemy = { 600f, 700f, 450, 500f, 1200f, 2500, 600, 550f, 850, 900, 1300, 1100, 1000, 600f, 700, 1050, 1000, 0, 0, 0, 0, 8000, 12000, 12000, 12000, 12000, 12000};
+        float[] healthAllEnemy = { 600f, 700f, 450, 500f, 1200f, 2500, 600, 550f, 850, 900, 1300, 1100, 1000, 600f, 700, 1050, 1000, 0, 0, 0, 0, 8000, 12000, 12000, 12000, 12000, 12000, 12000, 12000, 12000};
         /// <summary>
         /// Health factor per stage index 0 to 66. Index 66 serves SetDataEndless.
         /// </summary>
@@ -93,7 +93,7 @@ namespace Spine
         /// <summary>
         /// Base damage per typeOfEnemy, multiplied by hesoD for the stage.
         /// </summary>
-        float[] damageAllEnemy = { 50, 60, 60, 70, 80, 45, 20, 90, 100, 110, 150, 120, 80, 90, 70, 110, 50, 0, 0, 0, 0, 320f , 250, 250, 300, 300, 400 };
+        float[] damageAllEnemy = { 50, 60, 60, 70, 80, 45, 20, 90, 100, 110, 150, 120, 80, 90, 70, 110, 50, 0, 0, 0, 0, 320f , 250, 250, 300, 300, 400, 400, 400, 400 };
         /// <summary>
         /// Damage factor per stage index 0 to 66, aligned with hesoH.
         /// </summary>
