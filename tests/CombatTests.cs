@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Spine;
 using UnityEngine;
 using Xunit;
@@ -10,6 +11,8 @@ public class CombatTests : GameTest
     static float HealthBar(GameHost g) => g.Find("HealthBar").GetComponent<tk2dClippedSprite>().ClipRect.x;
     static bool Played(string clip) => AudioController.Instance.source.Played.Any(p => p.clip.name == clip);
     static GameObject[] All(string name) => Engine.AllObjects().Where(o => o.name == name).ToArray();
+    static float MaxHealth(GameHost g) => (float)typeof(PlayerController)
+        .GetField("HealthMaxPlayer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g.Find("Player").GetComponent<PlayerController>());
 
     [Fact]
     public void SkillCooldownTurnsItsButtonOffAndLocksOtherActions()
@@ -86,7 +89,9 @@ public class CombatTests : GameTest
         GameManager.idPet = pet;
         GameHost g = Hand.Play(0);
         Assert.Equal(pet == 0, Ui.On("Pet0(Clone)"));
+        float health = MaxHealth(g);
         Hand.Fight(g, () => GameManager.progressMission[0] > 0);
+        Assert.Equal(wantLevel > level, MaxHealth(g) > health);
         Assert.Equal(wantLevel, GameManager.levelPlayer);
         Assert.Equal(wantExp, GameManager.Exp);
         Assert.Equal(wantLevel.ToString(), g.Text("TextLevel"));

@@ -2062,10 +2062,10 @@ namespace Spine
             GameObject a = (GameObject)Instantiate(Resources.Load("Eff/EffLevelUp"), transform.position, Quaternion.identity);
             a.transform.parent = transform;
             Destroy(a, 0.8f);
-            // This formula is 500 * level + healthSkin, without the 2000 base, the level power or
-            // the percent bonus. Level 11 gives 5500 + healthSkin. Both health values and the bar
-            // are set to full.
-            HealthMaxPlayer = 500f * GameManager.levelPlayer + healthSkin;
+            // The same formula as Start, at the new level. Both health values and the bar are set
+            // to full.
+            HealthMaxPlayer = (2000f + (500f * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin);
+            HealthMaxPlayer += (int)(HealthMaxPlayer * percentHp / 100);
             currentHealth = HealthMaxPlayer;
             clipHealth.ClipRect = new Rect(0, 0, 1, 1);
         }
