@@ -643,7 +643,7 @@ namespace Spine
         {
             if (idGun == 5)
             {
-                if (crrTime >= 0.4f)
+                if (crrTime >= 0.4f && !isDeath)
                 {
                     SetAnim("attack3", false);
                 }
@@ -1274,7 +1274,7 @@ namespace Spine
                                     ShowBulletRM(0, 2);
                                     countBullet = 0;
                                 }
-                                else
+                                else if (countBullet > 1)
                                 {
                                     ShowBulletRM(1, countBullet);
                                     countBullet = 0;
@@ -2149,6 +2149,7 @@ namespace Spine
                 // Any slow ends first so its speed and time scale do not linger. Animation and
                 // movement are then frozen for 2 s.
                 EndSlow();
+                CancelInvoke("EndSlow");
                 isSock = true;
                 effSock = Instantiate(Resources.Load("Eff/EffSock")) as GameObject;
                 effSock.transform.parent = transform;
@@ -2189,7 +2190,7 @@ namespace Spine
                 effSlow.transform.parent = transform;
                 effSlow.transform.localPosition = new Vector3(0.03f, 0.3f, 0f);
                 // The slow halves run speed and weapon attack speed for 3 s.
-                skeletonAnimationHead.timeScale = atkSpeedWp / 2f;
+                skeletonAnimationHead.timeScale = (isGun ? atkSpeedGun : atkSpeedWp) / 2f;
                 speed = currentSpeed / 2f;
                 Invoke("EndSlow", 3f);
             }
