@@ -131,6 +131,7 @@ namespace Spine
         public tk2dClippedSprite ClipHealthEnemy;
         Tween _flyTween;
         float crrhpB, crrdmgB;
+        int crrcoinB;
         public float speedA;
 
         private float angle;
@@ -266,6 +267,8 @@ namespace Spine
             // isKillyourself stops Update from running the chase and attack AI, so the tween below
             // alone moves the enemy.
             isKillyourself = true;
+
+            CancelInvoke("Killyourself");
 
             posPlayer = player.transform.position;
 
@@ -405,6 +408,8 @@ namespace Spine
             currentHealthMax = HealthMaxEnemy;
             
             coinDrop = numbercoin;
+
+            crrcoinB = numbercoin;
 
             if (GameManager.idPet == 0)
             {
@@ -1074,7 +1079,7 @@ namespace Spine
             {
                 // On stage 66 Start skips SetDataEnemy, so the replacement's stats must be set
                 // here. On other stages Start gives it fresh stage stats.
-                newBlX.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, coinDrop);
+                newBlX.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, crrcoinB);
             }
 
             // The replacement begins by getting up. Its isFall blocks its AI until up completes.
@@ -1731,7 +1736,7 @@ namespace Spine
                 {
                     // Type 11 starts its self-destruct rush early once health is at or below 60
                     // percent of max. With 1000 max, that happens at 600.
-                    if (HealthMaxEnemy <= (currentHealthMax * 60 / 100))
+                    if (HealthMaxEnemy <= (currentHealthMax * 60 / 100) && !isKillyourself)
                     {
                         Killyourself();
                     }
