@@ -141,6 +141,9 @@ namespace Spine {
 			GameManager.rate = 1;
 
 		}
+		void OnDestroy(){
+			UniRate.Instance.OnUserAttemptToRate -= this.OnUserAttemptToRate;
+		}
 		void checkStage(){
 			crrStage = GameManager.stage;
 			if (crrStage < 60) {
@@ -242,7 +245,7 @@ namespace Spine {
 			for (int a = 0; a < 17; a++) {
 				GameObject _go = (GameObject)Resources.Load ("Enemy/" + a);
 				enemy = pool.Spawn (_go, new Vector3 (0, -2.02f, 0f), Quaternion.identity).gameObject;
-				Destroy (enemy);
+				pool.Despawn (enemy.transform);
 			}
 		}
 		public void Win(){
@@ -368,7 +371,7 @@ namespace Spine {
 		void InstanceEnemyBoss1(){
 			countTurnEndless++;
 			PosInstance = new Vector3 (Random.Range (-11, 18), -2.05f, 0f);
-			GameObject enemy =  pool.Spawn ((Resources.Load("Enemy/"+ listTam[Random.Range (0, listTam.Count-1)]) as GameObject),PosInstance,Quaternion.identity).gameObject;
+			GameObject enemy =  pool.Spawn ((Resources.Load("Enemy/"+ listTam[Random.Range (0, listTam.Count)]) as GameObject),PosInstance,Quaternion.identity).gameObject;
 			enemy.gameObject.GetComponent<EnemyController> ().EnemyKilled += OnDeath;
 			GameManager.AllEnemy.Add (enemy);
 			if (countTurnEndless < randomEnemy) {
@@ -411,7 +414,7 @@ namespace Spine {
 			// The cycle is re-armed before the check, so it keeps running every 5 s whether or not
 			// a burst spawns.
 			Invoke ("InstanceEnemyEndless", 5f);
-			if (checkListEnemyDie (3)) {
+			if (checkListEnemyDie (3) && GameManager.isStop == false) {
 				SinhConEndless ();
 			}
 		}
