@@ -105,7 +105,11 @@ namespace Spine
 						// Type 3 is destroyed by shields but pierces unshielded enemies.
 						if(type <= 3)
 						{
-							target.gameObject.GetComponentInParent<EnemyController>().Hit_Player(damageBullet, 0,isCrit,true,isSkill);
+							if(!isTrigger)
+							{
+								isTrigger = true;
+								target.gameObject.GetComponentInParent<EnemyController>().Hit_Player(damageBullet, 0,isCrit,true,isSkill);
+							}
 							Destroy(this.gameObject);
 						}
 						else
