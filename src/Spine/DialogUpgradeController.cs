@@ -990,7 +990,7 @@ namespace Spine
 				}
 				else
 				{
-					this.textMeshInfoNow[3].text = this.showatkspeedShop[0].ToString() + "%";
+					this.textMeshInfoNow[3].text = this.showatkspeedShop[0].ToString();
 				}
 				for (int i = 0; i < this.nameSprite3IconInfoSkin.Length; i++)
 				{
