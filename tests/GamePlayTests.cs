@@ -155,6 +155,8 @@ public class GamePlayTests : GameTest
         g.Tap("BtnPause");
         g.Tap("BtnMenu");
         Assert.Equal("LoadingShop", Ui.Scene());
+        g.Wait(2.6f);
+        Assert.Equal(("Shop", 1f), (Ui.Scene(), Time.timeScale));
     }
 
     [Theory]

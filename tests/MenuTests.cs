@@ -68,8 +68,9 @@ public class MenuTests : GameTest
         Assert.Equal("1234", g.Text("textCoin"));
         Assert.Equal("56", g.Text("textGem"));
         GameManager.totalCoin = 2000;
+        GameManager.totalGem = 60;
         g.Wait(0.1f);
-        Assert.Equal("2000", g.Text("textCoin"));
+        Assert.Equal(("2000", "60"), (g.Text("textCoin"), g.Text("textGem")));
         Assert.Equal(0, GameManager.progressMissionDaily[0]);
         Assert.Equal(DateTime.Now.DayOfYear, GameManager.saveDay);
         Assert.True(Ui.On("pointRed"));
