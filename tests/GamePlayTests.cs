@@ -76,6 +76,8 @@ public class GamePlayTests : GameTest
     public void BossStageBossFightDropsAndWin()
     {
         Hand.Strong();
+        GameManager.idWp = 2;
+        GameManager.levelWeapon[2] = 20;
         GameHost g = Hand.Play(60);
         Assert.Equal("Boss 1", g.Text("TextStage"));
         Assert.Equal("", g.Text("TextMaxWave"));

@@ -2452,8 +2452,9 @@ namespace Spine
 
             speed = crrSpeed;
 
-            // Skipped while a skill is running so its animation is not cut short.
-            if (!isSkill && !isdeath)
+            // Skipped while a skill or a move (boss 21's dash and the attack2 that ends it) is
+            // running so its animation is not cut short.
+            if (!isSkill && !isdeath && !isMove)
             {
                 SetAnim("idle", true);
             }
