@@ -110,6 +110,20 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void BomberFrozenIntoItsRushStillBlowsUp()
+    {
+        GameHost g = Hand.Play(0);
+        GameObject go = UnityEngine.Object.Instantiate((GameObject)Resources.Load("Enemy/11"), g.Find("Player").transform.position + Vector3.right * 2, Quaternion.identity);
+        GameManager.AllEnemy.Add(go);
+        EnemyController bomber = go.GetComponent<EnemyController>();
+        g.Wait(0.5f);
+        bomber.Ice();
+        bomber.Hit_Player((int)(bomber.HealthMaxEnemy / 2), 0, false, false, false);
+        g.Wait(5f);
+        Assert.False(bomber);
+    }
+
+    [Fact]
     public void PotionRefillsHealthWhileAnyAreLeft()
     {
         GameManager.totalHP = 1;

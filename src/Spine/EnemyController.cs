@@ -2452,9 +2452,9 @@ namespace Spine
 
             speed = crrSpeed;
 
-            // Skipped while a skill or a move (boss 21's dash and the attack2 that ends it) is
-            // running so its animation is not cut short.
-            if (!isSkill && !isdeath && !isMove)
+            // Skipped while a skill, a move (boss 21's dash and the attack2 that ends it) or a
+            // type 11 rush is running so its animation is not cut short.
+            if (!isSkill && !isdeath && !isMove && !isKillyourself)
             {
                 SetAnim("idle", true);
             }
