@@ -35,7 +35,7 @@ public class ProgressTests : GameTest
         Assert.Equal("Shop", Ui.Scene());
         Assert.Equal(0, GameManager.levelWeapon[2]);
         var steps = new (string tap, int tutorial)[] { ("btnShop", 1), ("UpgradeWeapon0", 1), ("btnUpgrade", 2),
-            ("btnCloseUpgrade", 2), ("tabGun", 2), ("UpgradeGun0", 2), ("btnUpgrade", 3), ("btnCloseUpgrade", 4),
+            ("btnCloseUpgrade", 2), ("tabGun", 2), ("UpgradeGun0", 2), ("btnCloseUpgrade", 2), ("UpgradeGun0", 2), ("btnUpgrade", 3), ("btnCloseUpgrade", 4),
             ("tabSkin", 4), ("btnBack", 4), ("Map1", 5) };
         foreach (var (tap, tutorial) in steps)
         {

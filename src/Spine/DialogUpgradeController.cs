@@ -581,16 +581,16 @@ namespace Spine
 			}
 		}
 		/// <summary>
-		/// Runs when the closing tween finishes. It hands the tutorial on to the next shop step, so
-		/// Upgrade must carry the shop controller that matches the current Tutorial value.
+		/// Runs when the closing tween finishes. A weapon dialog at Tutorial 2 and a gun dialog at
+		/// Tutorial 3 hand the tutorial on to the next shop step through their own page.
 		/// </summary>
 		private void Delete()
 		{
-			if (GameManager.Tutorial == 2)
+			if (GameManager.Tutorial == 2 && this.type == 0)
 			{
 				this.Upgrade.GetComponent<ShopWeaponController>().StartTutorialGun();
 			}
-			else if (GameManager.Tutorial == 3)
+			else if (GameManager.Tutorial == 3 && this.type == 1)
 			{
 				this.Upgrade.GetComponent<ShopGunController>().StartTutorialSkin();
 			}
