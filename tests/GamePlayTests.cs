@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Spine;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -95,6 +96,21 @@ public class GamePlayTests : GameTest
         Assert.True(GameManager.coinDrop >= 6 * 65 && GameManager.gemDrop >= 2);
         Assert.Equal(60, GameManager.stage);
         Assert.Equal(0, GameManager.key_stage);
+    }
+
+    [Fact]
+    public void BossFrozenMidAttackAttacksAgain()
+    {
+        Hand.Strong();
+        GameHost g = Hand.Play(65);
+        g.Wait(2.2f);
+        EnemyController boss = Hand.Foes().Single();
+        SkeletonAnimation body = boss.GetComponent<SkeletonAnimation>();
+        for (int i = 0; i < 100 && body.AnimationName != "attack1" && body.AnimationName != "attack2"; i++) g.Wait(0.1f);
+        boss.Ice();
+        g.Wait(3.1f);
+        for (int i = 0; i < 50 && body.AnimationName == "idle"; i++) g.Wait(0.1f);
+        Assert.NotEqual("idle", body.AnimationName);
     }
 
     [Fact]

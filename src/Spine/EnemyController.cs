@@ -759,7 +759,8 @@ namespace Spine
                         }else if (typeOfEnemy == 27)
                         {
                             // isAtking holds the chosen attack for the rest of the window, so
-                            // changing distance cannot switch it. AnimationComplete clears it.
+                            // changing distance cannot switch it. AnimationComplete clears it, and
+                            // so does End when it cuts the attack short with idle.
                             // Type 27 uses attack1 beyond 2 units and attack2 within; type 26
                             // below reverses that at 3.
                             if (distance < distanceAttack && distance > 2f && !isAtking)
@@ -2456,6 +2457,7 @@ namespace Spine
             // type 11 rush is running so its animation is not cut short.
             if (!isSkill && !isdeath && !isMove && !isKillyourself)
             {
+                isAtking = false;
                 SetAnim("idle", true);
             }
         }
