@@ -51,6 +51,20 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void SkillOneOnAStageReplayedMidTutorialAddsNoWaves()
+    {
+        GameManager.Tutorial = 1;
+        GameManager.Save();
+        GameHost g = GameHost.Open("GamePlay");
+        g.Wait(0.5f);
+        g.Tap("BtnSkill1");
+        g.Wait(0.5f);
+        Assert.Empty(GameManager.AllEnemy);
+        g.Wait(1.2f);
+        Assert.NotEmpty(GameManager.AllEnemy);
+    }
+
+    [Fact]
     public void ProgressSurvivesRestartButNotTheRunningStage()
     {
         GameManager.Tutorial = 5;

@@ -1836,14 +1836,15 @@ namespace Spine
                 isSkill1 = true;
                 allSkill[0].GetComponent<IconSkillController>().UseSkill();
             }
-            // When Tutorial is 1, this runs on every press, even one refused above.
+            // When Tutorial is 1, the press that removes the tutorial pointer starts the waves,
+            // even one refused above.
             if(GameManager.Tutorial == 1)
             {
                 if(tu != null)
                 {
                     Destroy(tu);
+                    _UIGamePlay.StartInstanceStage1();
                 }
-                _UIGamePlay.StartInstanceStage1();
             }
         }
         //Hàm khi click btn skill2
