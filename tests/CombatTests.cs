@@ -180,6 +180,24 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void SwapsWhileStunnedLeaveTheHeroFreeToMove()
+    {
+        GameHost g = Hand.Play(0);
+        PlayerController hero = g.Find("Player").GetComponent<PlayerController>();
+        hero.Sock();
+        g.Tap("BtnGun");
+        g.Wait(0.6f);
+        g.Tap("BtnAttack");
+        g.Wait(2f);
+        g.Tap("BtnGun");
+        g.Wait(1f);
+        float x = hero.transform.position.x;
+        g.Down("BtnRight");
+        g.Wait(0.5f);
+        Assert.True(hero.transform.position.x > x);
+    }
+
+    [Fact]
     public void GunSixChargesWhileHeldAndFiresItsHeavyShot()
     {
         GameManager.idGun = 5;

@@ -1955,16 +1955,18 @@ namespace Spine
             DisPlayer();
             OnPlayer();
             FlipPlayer();
+            // The clip starts over even when the skeleton was hidden on a finished clip of the
+            // same name (a change made during a stun), so its completion still comes.
             if (!isGun)
             {
-                SetAnim("attack1", false);
+                skeletonAnimationHead.state.SetAnimation(0, "attack1", false);
             }
             else
             {
                 // Changing to the gun plays "swap" and sets isSwap, which blocks movement and
                 // attacks in Update until the clip completes.
                 isSwap = true;
-                SetAnim("swap", false);
+                skeletonAnimationHead.state.SetAnimation(0, "swap", false);
             }
 
         }
