@@ -220,4 +220,22 @@ public class CombatTests : GameTest
         Assert.Equal(255 * 4 / 2, All("BulletRM2(Clone)").Single().GetComponent<BulletController>().damageBullet);
         Assert.Equal(-1f, g.Find("PowerGun6").GetComponent<tk2dClippedSprite>().ClipRect.x);
     }
+
+    [Fact]
+    public void GunSixChargedShotStillFiresWhenSlowed()
+    {
+        GameManager.idGun = 5;
+        GameManager.levelGun[5] = 1;
+        GameHost g = Hand.Play(0);
+        g.Tap("BtnGun");
+        g.Tap("BtnGun");
+        g.Wait(1.2f);
+        g.Find("Player").GetComponent<PlayerController>().Slow();
+        g.Down("BtnGun");
+        g.Wait(0.9f);
+        g.Up("BtnGun");
+        g.Wait(0.5f);
+        Assert.Equal("0 / 4", g.Text("TextBullet"));
+        Assert.Equal(255 * 3 / 2, All("BulletRM2(Clone)").Single().GetComponent<BulletController>().damageBullet);
+    }
 }

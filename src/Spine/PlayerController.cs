@@ -68,6 +68,7 @@ namespace Spine
         private float percentHp; // % máu ,đặc biệt từ lv đặc biệt skin
         private float distance;// khoảng cách từ player đến enemy
         private float crrTime; //time bắn gun 6 dữ rồi thả ra
+        private float crrTimeRelease; // crrTime at the release, read by the charged shot
         private float critWp; // % crit điểm crit theo thông tin wp player
         private float critGun = 0; // % crit điểm crit theo thông tin gun player
         private float percentCrit; // %crit bonus lv đặc biệt skin
@@ -645,12 +646,14 @@ namespace Spine
             {
                 if (crrTime >= 0.4f && !isDeath)
                 {
+                    crrTimeRelease = crrTime;
                     SetAnim("attack3", false);
                 }
             }
             isFocus = false;
-            // The charge time survives 0.1 s after release and is then cleared. Cancelling first
-            // means a quick second release restarts the delay instead of stacking calls.
+            // The charge time survives 0.1 s after release and is then cleared (the charged shot
+            // reads crrTimeRelease, so a slowed clip still fires it). Cancelling first means a
+            // quick second release restarts the delay instead of stacking calls.
             CancelInvoke("EndTime");
             Invoke("EndTime", 0.1f);
         }
@@ -1239,7 +1242,7 @@ namespace Spine
                             // 10/2 = 5 times gun damage. With 2 to 9 bullets left, it spends them
                             // all at bullets/2 times damage, so 7 bullets give damagePlayerGun * 7
                             // / 2.
-                            if (crrTime >= 2f)
+                            if (crrTimeRelease >= 2f)
                             {
                                 if (countBullet >= 10)
                                 {
@@ -1263,7 +1266,7 @@ namespace Spine
                                 // A shorter hold spends five bullets per second of charge,
                                 // truncated. For example, 1.3 s gives 6 bullets and 6/2 = 3 times
                                 // damage. With fewer bullets left, it spends what remains.
-                                int a = (int)(crrTime * 5f);
+                                int a = (int)(crrTimeRelease * 5f);
                                 if (countBullet >= a)
                                 {
                                     ShowBulletRM(1, a);
