@@ -41,8 +41,8 @@ public class IconSkillController : MonoBehaviour
     }
     IEnumerator CooldownBox(float _time)
     {
-        float t = 0, t2 = _time + 1;
-        textmeshNumber.text = ((int)t2).ToString();
+        float t = 0, timeLeft = _time + 1;
+        textmeshNumber.text = ((int)timeLeft).ToString();
         textmeshNumber.Commit();
         // Disabling the collider keeps the button from being pressed again until the countdown
         // ends.
@@ -56,9 +56,9 @@ public class IconSkillController : MonoBehaviour
         {
             yield return new WaitForSeconds(_time / 100);
             t += _time / 100;
-            t2 -=  _time / 100;
+            timeLeft -=  _time / 100;
             clipSkill.ClipRect = new Rect(0, -t / _time, 1, 1);
-            textmeshNumber.text = ((int)t2).ToString();
+            textmeshNumber.text = ((int)timeLeft).ToString();
             textmeshNumber.Commit();
         }
         clipSkill.gameObject.SetActive(false);

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 public class LoadingController : MonoBehaviour
 {
     public tk2dClippedSprite clipBar;
-    private float a;
+    private float stepPercent;
     public int typeOfLoading;
 
     public Transform Player;
@@ -17,7 +17,7 @@ public class LoadingController : MonoBehaviour
         GameManager.isMSGamePlay = false;
         // WaitForSeconds runs on scaled time, so a paused timeScale would stall the loading loop.
         Time.timeScale = 1;
-        a = 1.665f;
+        stepPercent = 1.665f;
         StartCoroutine(EndLoading());
     }
 
@@ -28,8 +28,8 @@ public class LoadingController : MonoBehaviour
         for (int i = 0; i < 60; i++)
         {
             yield return new WaitForSeconds(0.02f);
-            clipBar.ClipRect = new Rect(clipBar.ClipRect.x + a / 100, 0f, 1f, 1f);
-            Player.position = new Vector3(-4.1f + a * i * 8.3f / 100, Player.position.y, 0);
+            clipBar.ClipRect = new Rect(clipBar.ClipRect.x + stepPercent / 100, 0f, 1f, 1f);
+            Player.position = new Vector3(-4.1f + stepPercent * i * 8.3f / 100, Player.position.y, 0);
         }
 
         yield return new WaitForSeconds(0.5f);

@@ -80,8 +80,7 @@ public class PetBuffController : MonoBehaviour {
     /// </summary>
     void UpDown()
     {
-        int ramdom = Random.Range(0, 2);
-        if (ramdom == 0)
+        if (Random.Range(0, 2) == 0)
         {
             transform.DOMoveY(Player.transform.position.y + Random.Range(0.8f, 1.2f), 1).SetEase(Ease.Linear).OnComplete(UpDown);
         }

@@ -82,8 +82,7 @@ namespace Spine
         {
             // Worked: chanceCrit 25 crits on rolls 0..24, which is 25%. A value of 100 or more
             // always crits.
-            int a = Random.Range(0, 100);
-            if (a < chanceCrit)
+            if (Random.Range(0, 100) < chanceCrit)
             {
                 isCrit = true;
             }
