@@ -312,7 +312,7 @@ namespace Spine
                     btnUpgrade[i].GetComponent<BoxCollider>().enabled = false;
                     clipUpgrade[i].ClipRect = new Rect(-1, 0, 1, 1);
                 }
-                else if ((int)(GameManager.levelGun[i] + 1) % 5 == 0)
+                else if ((GameManager.levelGun[i] + 1) % 5 == 0)
                 {
                     textMeshUpgrade[i].text = "EVOLVE";
                     btnUpgrade[i].GetComponent<tk2dSprite>().SetSprite("upgrade tab");
@@ -326,7 +326,7 @@ namespace Spine
                     // Level 7 gives step 2, so x is -0.5 and half the bar shows. Levels 5, 10 and
                     // 15 give step 0, an empty bar.
                     int step = GameManager.levelGun[i] % 5;
-                    clipUpgrade[i].ClipRect = new Rect(-1 + (float)step / (float)4, 0, 1, 1);
+                    clipUpgrade[i].ClipRect = new Rect(-1 + step / 4f, 0, 1, 1);
                 }
 
                 textMeshUpgrade[i].Commit();

@@ -50,9 +50,9 @@ namespace Spine
             else LoadSkin(0);
             SettextMeshInfo();
         }
-        void LoadCharacter(int id, bool isA)
+        void LoadCharacter(int id, bool isWp)
         {
-            if (isA)
+            if (isWp)
             {
                 for (int i = 0; i < playerWp.Length; i++)
                 {
@@ -131,17 +131,17 @@ namespace Spine
                 textMeshSpecial[i].Commit();
             }
         }
-        void SetEquiped(int idG)
+        void SetEquiped(int id)
         {
-            if (idG >= 0)
+            if (id >= 0)
             {
                 // A locked skin never becomes idSkin, and the marker stays on the last equipped
                 // button.
-                if (GameManager.levelSkin[idG] > 0)
+                if (GameManager.levelSkin[id] > 0)
                 {
-                    GameManager.idSkin = idG;
+                    GameManager.idSkin = id;
                     Equiped.gameObject.SetActive(true);
-                    Equiped.parent = btnSkin[idG].transform;
+                    Equiped.parent = btnSkin[id].transform;
                     Equiped.localPosition = new Vector3(-1.525f, 0.11f, 0);
                     Equiped.localScale = Vector3.one;
                     ShopCon.SettextInfoPlayer();
@@ -166,10 +166,10 @@ namespace Spine
         /// Refreshes the page after a level change: bars and button states first, then the marker,
         /// name labels, stats and the player totals.
         /// </summary>
-        public void SetAgainInfo(int idW)
+        public void SetAgainInfo(int id)
         {
-            SetUpgrade(idW);
-            SelectedAndScrollClip(idW);
+            SetUpgrade(id);
+            SelectedAndScrollClip(id);
             SetLevel();
             SettextMeshInfo();
             ShopCon.SettextInfoPlayer();

@@ -263,10 +263,10 @@ namespace Spine
                 {
                     textMeshUpgrade[i].text = "UPGRADE";
                     btnUpgrade[i].GetComponent<tk2dSprite>().SetSprite("upgrade tab");
-                    int k = GameManager.levelWeapon[i] % 5;
-                    // k is 0 to 3 here. Level 7 gives k = 2 and x = -0.5, a half bar; level 5
-                    // gives k = 0, an empty bar.
-                    clipUpgrade[i].ClipRect = new Rect(-1 + k / 4f, 0, 1, 1);
+                    int step = GameManager.levelWeapon[i] % 5;
+                    // step is 0 to 3 here. Level 7 gives step = 2 and x = -0.5, a half bar; level
+                    // 5 gives step = 0, an empty bar.
+                    clipUpgrade[i].ClipRect = new Rect(-1 + step / 4f, 0, 1, 1);
                 }
                 textMeshUpgrade[i].Commit();
             }
@@ -278,11 +278,11 @@ namespace Spine
             // GameManager.nameSpriteWeapon.
             for (int i = 0; i < 6; i++)
             {
-                // Tier k = level / 5 runs from 0 to 4. Level 20 gives 4 and frame "khung-5", so
+                // tier = level / 5 runs from 0 to 4. Level 20 gives 4 and frame "khung-5", so
                 // nameSpriteWeapon[i] needs five names.
-                int k = GameManager.levelWeapon[i] / 5;
-                spriteIcon[i].SetSprite(GameManager.nameSpriteWeapon[i][k]);
-                spriteFrame[i].SetSprite(nameFrame[k]);
+                int tier = GameManager.levelWeapon[i] / 5;
+                spriteIcon[i].SetSprite(GameManager.nameSpriteWeapon[i][tier]);
+                spriteFrame[i].SetSprite(nameFrame[tier]);
             }
         }
 
