@@ -828,12 +828,12 @@ namespace Spine
 				// Sprite and frame follow the tier level / 5. For example, at level 4 the current
 				// card is tier 0 and the next is tier 1, so the "after" card already shows the
 				// evolved look.
-				int num = GameManager.levelWeapon[this.idWp] / 5;
-				int num2 = (GameManager.levelWeapon[this.idWp] + 1) / 5;
-				this.SpriteItemNow.SetSprite(GameManager.nameSpriteWeapon[this.idWp][num]);
-				this.FrameItemNow.SetSprite(this.nameFrame[num]);
-				this.SpriteItemAfter.SetSprite(GameManager.nameSpriteWeapon[this.idWp][num2]);
-				this.FrameItemAfter.SetSprite(this.nameFrame[num2]);
+				int tierNow = GameManager.levelWeapon[this.idWp] / 5;
+				int tierAfter = (GameManager.levelWeapon[this.idWp] + 1) / 5;
+				this.SpriteItemNow.SetSprite(GameManager.nameSpriteWeapon[this.idWp][tierNow]);
+				this.FrameItemNow.SetSprite(this.nameFrame[tierNow]);
+				this.SpriteItemAfter.SetSprite(GameManager.nameSpriteWeapon[this.idWp][tierAfter]);
+				this.FrameItemAfter.SetSprite(this.nameFrame[tierAfter]);
 				this.btnUpgrade.SetSprite("Btn_blue");
 				if ((GameManager.levelWeapon[this.idWp] + 1) % 5 == 0)
 				{
@@ -923,10 +923,10 @@ namespace Spine
 				this.SetTextInfoGun();
 				this.SpriteItemNow.SetSprite(this.nameSpriteGun[this.idWp]);
 				this.SpriteItemAfter.SetSprite(this.nameSpriteGun[this.idWp]);
-				int num = GameManager.levelGun[this.idWp] / 5;
-				int num2 = (GameManager.levelGun[this.idWp] + 1) / 5;
-				this.FrameItemNow.SetSprite(this.nameFrame[num]);
-				this.FrameItemAfter.SetSprite(this.nameFrame[num2]);
+				int tierNow = GameManager.levelGun[this.idWp] / 5;
+				int tierAfter = (GameManager.levelGun[this.idWp] + 1) / 5;
+				this.FrameItemNow.SetSprite(this.nameFrame[tierNow]);
+				this.FrameItemAfter.SetSprite(this.nameFrame[tierAfter]);
 				this.btnUpgrade.SetSprite("Btn_blue");
 				if ((GameManager.levelGun[this.idWp] + 1) % 5 == 0)
 				{
@@ -1059,12 +1059,12 @@ namespace Spine
 		/// </summary>
 		private void InstanceEffBtn()
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Eff/EffBtn")) as GameObject;
-			gameObject.transform.parent = this.FrameItemNow.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("Eff/EffBtn")) as GameObject;
-			gameObject2.transform.parent = this.FrameItemAfter.transform;
-			gameObject2.transform.localPosition = Vector3.zero;
+			GameObject effNow = UnityEngine.Object.Instantiate(Resources.Load("Eff/EffBtn")) as GameObject;
+			effNow.transform.parent = this.FrameItemNow.transform;
+			effNow.transform.localPosition = Vector3.zero;
+			GameObject effAfter = UnityEngine.Object.Instantiate(Resources.Load("Eff/EffBtn")) as GameObject;
+			effAfter.transform.parent = this.FrameItemAfter.transform;
+			effAfter.transform.localPosition = Vector3.zero;
 		}
 	}
 }

@@ -563,9 +563,7 @@ namespace Spine
 			AudioController.Instance.SoundButtonAll();
 
 			// The boss button's IndexController index becomes the stage to load.
-			int index = uiitem.gameObject.GetComponent<IndexController>().index;
-
-			GameManager.stage = index;
+			GameManager.stage = uiitem.gameObject.GetComponent<IndexController>().index;
 
 			SceneManager.LoadScene("LoadingGamePlay");
 		}

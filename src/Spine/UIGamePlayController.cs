@@ -27,7 +27,7 @@ namespace Spine {
 		public tk2dTextMesh textMeshMaxWave;
 		public tk2dTextMesh textMeshWave;
 		GameObject  enemy;
-		int Enemy,currentExp, ExpStage;
+		int idEnemy,currentExp, ExpStage;
 		public GameObject Player;
 		public GameObject systemJoytick;
 		public GameObject btnPause;
@@ -48,7 +48,7 @@ namespace Spine {
 		/// Difficulty tier indexing arrayHp, arrayDmg and arrayCoin. It is capped at 6, the last
 		/// index.
 		/// </summary>
-		private int a;	
+		private int tierEndless;	
 		private float Ihp = 1;
 		private int Idmg = 1;
 		private int ICoin = 20;
@@ -56,10 +56,10 @@ namespace Spine {
 		private int[] arrayDmg = {1, 2, 3, 4, 5, 6, 8};
 		private int[] arrayCoin = {20, 30, 35, 42, 50, 60, 75};
 		/// <summary>
-		/// countKill is shown on the win and lose screens. countKill1 drives the endless boss
+		/// countKill is shown on the win and lose screens. countKillBoss drives the endless boss
 		/// thresholds and resets after boss 26.
 		/// </summary>
-		private int countKill,countKill1,countTurnEndless;
+		private int countKill,countKillBoss,countTurnEndless;
 		void Awake(){
 			pool = this.gameObject.GetComponent<SpawnPool> ();
 			UniRate.Instance.OnUserAttemptToRate += this.OnUserAttemptToRate;
@@ -127,8 +127,7 @@ namespace Spine {
 		}
 		void CheckMusic(){
 			// The integer Random.Range excludes its upper bound, so this picks clip 0, 1 or 2.
-			int _sound = Random.Range (0, 3);
-			AudioGamePlay.clip = AudioClipClip[_sound];
+			AudioGamePlay.clip = AudioClipClip[Random.Range (0, 3)];
 			if (GameManager.key_music == 0) {
 				AudioGamePlay.mute = true;
 			} else {
@@ -307,13 +306,13 @@ namespace Spine {
 			CheckshowAdsFull ();
 		}
 		bool checkListEnemyDie(int number){
-			bool _a = false;
+			bool _fewLeft = false;
 			if(GameManager.AllEnemy.Count <= number){
-				_a = true;
+				_fewLeft = true;
 			}else{
-				_a = false;
+				_fewLeft = false;
 			}
-			return _a;
+			return _fewLeft;
 		}
 		void InstanceEnemy(){
 			// Polls every 2.5 s and starts a new wave only when 3 or fewer enemies remain.
@@ -333,16 +332,16 @@ namespace Spine {
 			}
 		}
 		void InstanceWave(){
-			Enemy = GameManager.DataInstace [crrStage] [countWave] [countEnemyofTurn];
+			idEnemy = GameManager.DataInstace [crrStage] [countWave] [countEnemyofTurn];
 			// Enemy ids 25 and 13 spawn above the ground line used by the others.
-			if (Enemy == 25) {
+			if (idEnemy == 25) {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -1f, 0f);
-			} else if (Enemy == 13) {
+			} else if (idEnemy == 13) {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -1.6f, 0f);
 			} else {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -2.05f, 0f);
 			}
-			enemy =  pool.Spawn ((Resources.Load("Enemy/"+ Enemy) as GameObject),PosInstance,Quaternion.identity).gameObject;
+			enemy =  pool.Spawn ((Resources.Load("Enemy/"+ idEnemy) as GameObject),PosInstance,Quaternion.identity).gameObject;
 			enemy.gameObject.GetComponent<EnemyController> ().EnemyKilled += OnDeath;
 			GameManager.AllEnemy.Add (enemy);
 			countEnemyofTurn++;
@@ -383,30 +382,30 @@ namespace Spine {
 		void InstanceBossSoLo(){
 			switch (crrStage) {
 			case 60: 
-				Enemy = 21;
+				idEnemy = 21;
 				break;
 			case 61: 
-				Enemy = 22;
+				idEnemy = 22;
 				break;
 			case 62: 
-				Enemy = 23;
+				idEnemy = 23;
 				break;
 			case 63: 
-				Enemy = 24;
+				idEnemy = 24;
 				break;
 			case 64: 
-				Enemy = 25;
+				idEnemy = 25;
 				break;
 			case 65: 
-				Enemy = 26;
+				idEnemy = 26;
 				break;
 			}
-			if (Enemy == 25) {
+			if (idEnemy == 25) {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -1f, 0f);
 			} else {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -2.05f, 0f);
 			}
-			enemy =  pool.Spawn ((Resources.Load("Enemy/"+ Enemy) as GameObject),PosInstance,Quaternion.identity).gameObject;
+			enemy =  pool.Spawn ((Resources.Load("Enemy/"+ idEnemy) as GameObject),PosInstance,Quaternion.identity).gameObject;
 			enemy.gameObject.GetComponent<EnemyController> ().EnemyKilled += OnDeath;
 			GameManager.AllEnemy.Add (enemy);
 		}
@@ -419,22 +418,22 @@ namespace Spine {
 			}
 		}
 		void checkIhpAndIdmg(){
-			Ihp = arrayHp[a];
-			Idmg = arrayDmg[a];
-			ICoin = arrayCoin [a];
+			Ihp = arrayHp[tierEndless];
+			Idmg = arrayDmg[tierEndless];
+			ICoin = arrayCoin [tierEndless];
 		}
 		void SinhConEndless(){
 			countTurnEndless++;
 			// Regular endless enemies use ids 0-13 only. Ids 21-26 appear only as bosses.
-			Enemy = Random.Range (0, 14);
-			if (Enemy != 13) {
+			idEnemy = Random.Range (0, 14);
+			if (idEnemy != 13) {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -2.05f, 0f);
 			} else {
 				PosInstance = new Vector3 (Random.Range (-11, 18), -1.6f, 0f);
 			}
 			// Endless enemies are instantiated rather than pooled, and their stats come from the
 			// current tier via SetDataEndless.
-			GameObject enemy =  Instantiate (Resources.Load ("Enemy/" + Enemy), PosInstance, Quaternion.identity) as GameObject;
+			GameObject enemy =  Instantiate (Resources.Load ("Enemy/" + idEnemy), PosInstance, Quaternion.identity) as GameObject;
 			enemy.gameObject.GetComponent<EnemyController> ().SetDataEndless (Ihp, Idmg,ICoin);
 			enemy.gameObject.GetComponent<EnemyController> ().EnemyKilled += OnDeath;
 			GameManager.AllEnemy.Add (enemy);
@@ -447,49 +446,49 @@ namespace Spine {
 				countTurnEndless = 0;
 			}
 			// The kill thresholds 10, 40, 80, 150 and 400 each release one boss in order 21-25,
-			// and each boss raises tier a.
-			if (countKill1 >= 10 && countKill1 < 40) {
+			// and each boss raises tierEndless.
+			if (countKillBoss >= 10 && countKillBoss < 40) {
 				if (countBoss == 0) {
 					InstanceBossEndless (21);
 					countBoss++;
-					if (a < 6) {
-						a++;
+					if (tierEndless < 6) {
+						tierEndless++;
 					}
 				}
 				checkIhpAndIdmg ();
-			} else if (countKill1 >= 40 && countKill1 < 80) {
+			} else if (countKillBoss >= 40 && countKillBoss < 80) {
 				if (countBoss == 1) {
 					InstanceBossEndless (22);
 					countBoss++;
-					if (a < 6) {
-						a++;
+					if (tierEndless < 6) {
+						tierEndless++;
 					}
 				}
 				checkIhpAndIdmg ();
-			} else if (countKill1 >= 80 && countKill1 < 150) {
+			} else if (countKillBoss >= 80 && countKillBoss < 150) {
 				if (countBoss == 2) {
 					InstanceBossEndless (23);
 					countBoss++;
-					if (a < 6) {
-						a++;
+					if (tierEndless < 6) {
+						tierEndless++;
 					}
 				}
 				checkIhpAndIdmg ();
-			} else if (countKill1 >= 150 && countKill1 < 400) {
+			} else if (countKillBoss >= 150 && countKillBoss < 400) {
 				if (countBoss == 3) {
 					InstanceBossEndless (24);
 					countBoss++;
-					if (a < 6) {
-						a++;
+					if (tierEndless < 6) {
+						tierEndless++;
 					}
 				}
 				checkIhpAndIdmg ();
-			} else if (countKill1 >= 400 && countKill1 < 700) {
+			} else if (countKillBoss >= 400 && countKillBoss < 700) {
 				if (countBoss == 4) {
 					InstanceBossEndless (25);
 					countBoss++;
-					if (a < 6) {
-						a++;
+					if (tierEndless < 6) {
+						tierEndless++;
 					}
 				}
 				checkIhpAndIdmg ();
@@ -500,9 +499,9 @@ namespace Spine {
 				if (countBoss == 5) {
 					InstanceBossEndless (26);
 					countBoss = 0;
-					countKill1 = 0;
-					if (a < 6) {
-						a++;
+					countKillBoss = 0;
+					if (tierEndless < 6) {
+						tierEndless++;
 					}
 				}
 				checkIhpAndIdmg ();
@@ -521,7 +520,7 @@ namespace Spine {
 		}
 		public void OnDeath(object sender,System.EventArgs e){
 			countKill++;
-			countKill1++;
+			countKillBoss++;
 			// Exp stops at level 60, where the bar stays full.
 			if (GameManager.levelPlayer < 60) {
 				GameManager.Exp += ExpS;
