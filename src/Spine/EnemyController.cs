@@ -146,7 +146,7 @@ namespace Spine
 
         public event EventHandler EnemyKilled;
 
-        GameObject hm;
+        GameObject poisonBullet;
 
         public GameObject blood, bloodCrit, coin, gem;
 
@@ -192,7 +192,7 @@ namespace Spine
                 // 0.3 s shield.
                 if (!isInstance)
                 {
-                    idColor = UnityEngine.Random.Range(0, 4);
+                    idColor = UnityEngine.Random.Range(0, colorE.Length);
                     switch (idMap)
                     {
                         case 0:
@@ -272,10 +272,7 @@ namespace Spine
 
             posPlayer = player.transform.position;
 
-            int a = UnityEngine.Random.Range(0, 2);
-
-
-            if (a == 0)
+            if (UnityEngine.Random.Range(0, 2) == 0)
             {
                 SetAnim("run2", true);
             }
@@ -1069,33 +1066,33 @@ namespace Spine
 
         void AfterShieldDie()
         {
-            GameObject newBlX = Instantiate(Resources.Load("Enemy/0"), transform.position, Quaternion.identity) as GameObject;
+            GameObject newEnemy = Instantiate(Resources.Load("Enemy/0"), transform.position, Quaternion.identity) as GameObject;
             // Start runs before the first Update of this object, not inside Instantiate, so the
             // values set here are in place when it reads them.
-            newBlX.GetComponent<EnemyController>().isFall = true;
-            newBlX.GetComponent<EnemyController>().isInstance = true;
-            newBlX.GetComponent<EnemyController>().idWear = idWear;
-            newBlX.GetComponent<EnemyController>().idColor = idColor;
+            newEnemy.GetComponent<EnemyController>().isFall = true;
+            newEnemy.GetComponent<EnemyController>().isInstance = true;
+            newEnemy.GetComponent<EnemyController>().idWear = idWear;
+            newEnemy.GetComponent<EnemyController>().idColor = idColor;
             if (crrStage == 66)
             {
                 // On stage 66 Start skips SetDataEnemy, so the replacement's stats must be set
                 // here. On other stages Start gives it fresh stage stats.
-                newBlX.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, crrcoinB);
+                newEnemy.GetComponent<EnemyController>().SetDataEndless(crrhpB, crrdmgB, crrcoinB);
             }
 
             // The replacement begins by getting up. Its isFall blocks its AI until up completes.
-            newBlX.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "up", false);
+            newEnemy.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "up", false);
 
             if (transform.position.x < _target.transform.position.x)
             {
-                newBlX.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
+                newEnemy.GetComponent<SkeletonAnimation>().skeleton.flipX = false;
             }
             else
             {
-                newBlX.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
+                newEnemy.GetComponent<SkeletonAnimation>().skeleton.flipX = true;
             }
             // The replacement takes this enemy's place in AllEnemy.
-            GameManager.AllEnemy.Add(newBlX);
+            GameManager.AllEnemy.Add(newEnemy);
             GameManager.AllEnemy.Remove(gameObject);
             Destroy(gameObject);
         }
@@ -1578,26 +1575,26 @@ namespace Spine
         /// </summary>
         void SetWayPoison()
         {
-            hm = Instantiate(bullet, pointAttack.position, Quaternion.identity);
+            poisonBullet = Instantiate(bullet, pointAttack.position, Quaternion.identity);
 
-            float random = UnityEngine.Random.Range(0f, 0.2f);
+            float offsetX = UnityEngine.Random.Range(0f, 0.2f);
 
             float newHeight = UnityEngine.Random.Range(0.1f, 0.3f);
 
-            posAttack[1] = player.transform.position + new Vector3(random, newHeight, 0f);
+            posAttack[1] = player.transform.position + new Vector3(offsetX, newHeight, 0f);
 
             // This local distance hides the field, so the field is left untouched.
             float distance = Vector3.Distance(posAttack[1], transform.position);
 
             posAttack[0] = new Vector3((posAttack[1].x + transform.position.x) / 2f, transform.position.y + distance * 0.5f, 0);
             
-            hm.transform.DOPath(posAttack, 6f, PathType.CatmullRom, PathMode.Ignore, 12).SetLookAt(0.1f).SetSpeedBased().SetEase(Ease.Linear).OnComplete(ExplodeSlow);
+            poisonBullet.transform.DOPath(posAttack, 6f, PathType.CatmullRom, PathMode.Ignore, 12).SetLookAt(0.1f).SetSpeedBased().SetEase(Ease.Linear).OnComplete(ExplodeSlow);
         }
 
         void ExplodeSlow()
         {
-            Instantiate(Resources.Load("ExplodeEnemy15"), hm.transform.position, Quaternion.identity);
-            Destroy(hm);
+            Instantiate(Resources.Load("ExplodeEnemy15"), poisonBullet.transform.position, Quaternion.identity);
+            Destroy(poisonBullet);
         }
 
         /// <summary>
@@ -1681,15 +1678,14 @@ namespace Spine
             }
         }
 
-        void Showblood(int dmg, bool isC, int way)
+        void Showblood(int dmg, bool isCrit, int way)
         {
             // Damage is rolled to 80 to 100 percent and truncated. A crit and the global isDmg
             // then each multiply it by 1.5 in integer math. For example, 100 rolled to 90 becomes
             // 135 on a crit, and 202 with isDmg as well.
-            float dmg2 = dmg * UnityEngine.Random.Range(0.8f, 1f);
-            dmg = (int)dmg2;
+            dmg = (int)(dmg * UnityEngine.Random.Range(0.8f, 1f));
 
-            if (isC)
+            if (isCrit)
             {
                 dmg = dmg * 3 / 2;
             }
@@ -1707,7 +1703,7 @@ namespace Spine
 
             if (!isdeath)
             {
-                if (!isC)
+                if (!isCrit)
                 {
                     GameObject blX = Instantiate(blood, transform.position + new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.8f,2.8f), 0f), Quaternion.identity);
                     blX.GetComponent<TextmeshBlood>().blood = dmg;
@@ -2072,20 +2068,20 @@ namespace Spine
 
         void InstanceGemDrop()
         {
-            GameObject exNew = Instantiate(gem, transform.position, Quaternion.identity);
-            exNew.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.2f, 1.6f)) * 240f);
+            GameObject newGem = Instantiate(gem, transform.position, Quaternion.identity);
+            newGem.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.2f, 1.6f)) * 240f);
         }
 
         void InstanceDefDrop()
         {
-            GameObject exNew = Instantiate(Resources.Load("itemDef"), transform.position, Quaternion.identity) as GameObject;
-            exNew.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.2f, 1.6f)) * 220f);
+            GameObject newItem = Instantiate(Resources.Load("itemDef"), transform.position, Quaternion.identity) as GameObject;
+            newItem.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.2f, 1.6f)) * 220f);
         }
 
         void InstanceDmgDrop()
         {
-            GameObject exNew = Instantiate(Resources.Load("itemDmg"), transform.position, Quaternion.identity) as GameObject;
-            exNew.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.2f, 1.6f)) * 220f);
+            GameObject newItem = Instantiate(Resources.Load("itemDmg"), transform.position, Quaternion.identity) as GameObject;
+            newItem.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.2f, 1.6f)) * 220f);
         }
 
         /// <summary>
@@ -2137,18 +2133,18 @@ namespace Spine
         /// Non-gun kills fling the body up and away from the target in one of two force bands,
         /// while gun kills just drop it.
         /// </summary>
-        void DeathRagdoll(bool isG)
+        void DeathRagdoll(bool isGun)
         {
             GetComponent<Collider2D>().enabled = false;
             rigi.isKinematic = true;
             GetComponent<SkeletonRagdoll2D>().Apply();
             GetComponent<SkeletonRagdoll2D>().gravityScale = 6f;
-            int a = UnityEngine.Random.Range(0, 2);
-            if (!isG)
+            int forceBand = UnityEngine.Random.Range(0, 2);
+            if (!isGun)
             {
                 if (transform.position.x < _target.transform.position.x)
                 {
-                    if (a == 0)
+                    if (forceBand == 0)
                     {
                         GetComponent<SkeletonRagdoll2D>().RootRigidbody.AddForce(new Vector2(-1.2f, 2f) * UnityEngine.Random.Range(16000, 18000));
                     }
@@ -2159,7 +2155,7 @@ namespace Spine
                 }
                 else
                 {
-                    if (a == 0)
+                    if (forceBand == 0)
                     {
                         GetComponent<SkeletonRagdoll2D>().RootRigidbody.AddForce(new Vector2(1.2f, 2f) * UnityEngine.Random.Range(16000, 18000));
                     }
