@@ -191,85 +191,85 @@ namespace Spine
         }
         void Checkbangdan()
         {
-            float a;
-            int b = 0;
+            float ratio;
+            int countIcon = 0;
             // This is the ratio of ammo to capacity, drawn as up to 16 icons in steps of 1/16
             // (0.0625). The tests are strict, so 5 of 8 bullets (0.625) lights 9 icons, and only a
             // full magazine lights all 16. If maxBulletGun and countBullet are both 0, the ratio
             // is NaN, every test fails and no icon shows.
-            a = (float)countBullet / (float)maxBulletGun;
-            if (a == 1)
+            ratio = countBullet / maxBulletGun;
+            if (ratio == 1)
             {
-                b = 16;
+                countIcon = 16;
             }
-            else if (a > 0.9375)
+            else if (ratio > 0.9375)
             {
-                b = 15;
+                countIcon = 15;
             }
-            else if (a > 0.875)
+            else if (ratio > 0.875)
             {
-                b = 14;
+                countIcon = 14;
             }
-            else if (a > 0.8125)
+            else if (ratio > 0.8125)
             {
-                b = 13;
+                countIcon = 13;
             }
-            else if (a > 0.75)
+            else if (ratio > 0.75)
             {
-                b = 12;
+                countIcon = 12;
             }
-            else if (a > 0.6875)
+            else if (ratio > 0.6875)
             {
-                b = 11;
+                countIcon = 11;
             }
-            else if (a > 0.625)
+            else if (ratio > 0.625)
             {
-                b = 10;
+                countIcon = 10;
             }
-            else if (a > 0.5625)
+            else if (ratio > 0.5625)
             {
-                b = 9;
+                countIcon = 9;
             }
-            else if (a > 0.5f)
+            else if (ratio > 0.5f)
             {
-                b = 8;
+                countIcon = 8;
             }
-            else if (a > 0.4375)
+            else if (ratio > 0.4375)
             {
-                b = 7;
+                countIcon = 7;
             }
-            else if (a > 0.375)
+            else if (ratio > 0.375)
             {
-                b = 6;
+                countIcon = 6;
             }
-            else if (a > 0.3125)
+            else if (ratio > 0.3125)
             {
-                b = 5;
+                countIcon = 5;
             }
-            else if (a > 0.25)
+            else if (ratio > 0.25)
             {
-                b = 4;
+                countIcon = 4;
             }
-            else if (a > 0.1875)
+            else if (ratio > 0.1875)
             {
-                b = 3;
+                countIcon = 3;
             }
-            else if (a > 0.125)
+            else if (ratio > 0.125)
             {
-                b = 2;
+                countIcon = 2;
             }
-            else if (a > 0.0625)
+            else if (ratio > 0.0625)
             {
-                b = 1;
+                countIcon = 1;
             }
             else
             {
-                b = 0;
+                countIcon = 0;
             }
             // bulletGunAll must hold at least 16 objects.
             for (int i = 0; i < 16; i++)
             {
-                if (i < b)
+                if (i < countIcon)
                 {
                     bulletGunAll[i].SetActive(true);
                 }
@@ -381,7 +381,7 @@ namespace Spine
             playerchild[0].GetComponent<SkeletonAnimation>().timeScale = atkSpeedWp;
             playerchild[1].GetComponent<SkeletonAnimation>().timeScale = atkSpeedGun;
 
-            for (int i = 0; i < 2; i++) // đặt làm child và vị trí
+            for (int i = 0; i < playerchild.Length; i++) // đặt làm child và vị trí
             {
                 playerchild[i].transform.parent = transform;
                 playerchild[i].transform.localPosition = Vector3.zero;
@@ -693,8 +693,8 @@ namespace Spine
                 // This local hides the numberCoin field. The amount comes from the CoinDrop on the
                 // pickup.
                 int numberCoin = other.gameObject.GetComponent<CoinDrop>().numberCoin;
-                GameObject a = Instantiate(tmC, transform.position + new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(0.4f, 0.8f), 0), Quaternion.identity);
-                a.GetComponent<TextmeshBlood>().blood = numberCoin;
+                GameObject textCoin = Instantiate(tmC, transform.position + new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), UnityEngine.Random.Range(0.4f, 0.8f), 0), Quaternion.identity);
+                textCoin.GetComponent<TextmeshBlood>().blood = numberCoin;
                 GameManager.coinDrop += numberCoin;
                 GameManager.totalCoin += numberCoin;
 
@@ -773,16 +773,14 @@ namespace Spine
         {
             // Incoming damage is scaled by 0.9 to 1.1 and truncated, so 100 becomes anything from
             // 90 to 110.
-            float dmg = damage * UnityEngine.Random.Range(0.9f, 1.1f);
-            damage = (int)dmg;
+            damage = (int)(damage * UnityEngine.Random.Range(0.9f, 1.1f));
             // While isNga is set, no damage, dodge or knockdown is applied, so the fall and its
             // get-up act as a window where hits do nothing.
             if (!isNga)
             {
-                int a = UnityEngine.Random.Range(0, 100);
                 // Random.Range(0, 100) yields 0 to 99, so a dodge of 15 misses 15% of hits and a
                 // dodge of 100 or more misses every hit.
-                if (a < dodge)
+                if (UnityEngine.Random.Range(0, 100) < dodge)
                 {
                     damage = 0;
                     Instantiate(Resources.Load("TextMeshMiss"), transform.position + new Vector3(UnityEngine.Random.Range(-0.3f, 0.3f), UnityEngine.Random.Range(1.8f, 2.8f), 0), Quaternion.identity);
@@ -813,10 +811,9 @@ namespace Spine
                 }
                 if (!isSkill1 && !isSkill2 && !isSkill3 && !isChangeSDA && !isSock && !isFocus1)
                 {
-                    int b = UnityEngine.Random.Range(0, 100);
                     // Only rolls of 98 and 99 pass, which is a 2% knockdown chance per hit. It
                     // never happens during a skill, a weapon change, a gun 6 charge or a stun.
-                    if (b > 97 && !isNga)
+                    if (UnityEngine.Random.Range(0, 100) > 97 && !isNga)
                     {
                         isNga = true;
                         // This clears isNga after 1.5 s in case "up" never completes. Completing
@@ -1266,11 +1263,11 @@ namespace Spine
                                 // A shorter hold spends five bullets per second of charge,
                                 // truncated. For example, 1.3 s gives 6 bullets and 6/2 = 3 times
                                 // damage. With fewer bullets left, it spends what remains.
-                                int a = (int)(crrTimeRelease * 5f);
-                                if (countBullet >= a)
+                                int chargeBullets = (int)(crrTimeRelease * 5f);
+                                if (countBullet >= chargeBullets)
                                 {
-                                    ShowBulletRM(1, a);
-                                    countBullet -= a;
+                                    ShowBulletRM(1, chargeBullets);
+                                    countBullet -= chargeBullets;
                                 }
                                 else if (countBullet == 1)
                                 {
@@ -1344,39 +1341,39 @@ namespace Spine
                         AudioController.Instance.SoundGun4();
                     }
                 }
-                GameObject a;
+                GameObject bullet;
                 if (isright)
                 {
                     if (idGun == 3)
                     {
                         // Gun 3 fires bullet2; every other gun fires bullet1.
-                        a = Instantiate(bullet2, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+                        bullet = Instantiate(bullet2, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
                     }
                     else
                     {
-                        a = Instantiate(bullet1, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+                        bullet = Instantiate(bullet1, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
                     }
                     // The shot uses a horizontal force of 550. A bullet fired to the right gets an
                     // x scale of -1.
-                    a.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
-                    a.transform.localScale = new Vector3(-1, 1, 1);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
+                    bullet.transform.localScale = new Vector3(-1, 1, 1);
                 }
                 else
                 {
                     if (idGun == 3)
                     {
-                        a = Instantiate(bullet2, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
+                        bullet = Instantiate(bullet2, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
                     }
                     else
                     {
-                        a = Instantiate(bullet1, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
+                        bullet = Instantiate(bullet1, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
                     }
-                    a.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
+                    bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
 
                 }
-                a.GetComponent<BulletController>().isCrit = havecrit;
-                a.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-                a.GetComponent<BulletController>().type = idGun;
+                bullet.GetComponent<BulletController>().isCrit = havecrit;
+                bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+                bullet.GetComponent<BulletController>().type = idGun;
                 countBullet--;
             }
             else
@@ -1393,36 +1390,36 @@ namespace Spine
         void ShowBulletRM(int type, int hs)
         {
             randomCrit();
-            GameObject a;
+            GameObject bullet;
             if (type == 0)
             {
                 AudioController.Instance.SoundGun6();
-                a = Instantiate(bulletRMlv1);
+                bullet = Instantiate(bulletRMlv1);
             }
             else if (type == 1)
             {
                 AudioController.Instance.SoundGun6();
-                a = Instantiate(bulletRMlv2);
+                bullet = Instantiate(bulletRMlv2);
             }
             else
             {
                 AudioController.Instance.SoundGun6Special();
-                a = Instantiate(bulletRMlv3);
+                bullet = Instantiate(bulletRMlv3);
             }
 
             if (isright)
             {
-                a.transform.position = transform.position + new Vector3(0.7f, 0.7f, 0);
-                a.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
+                bullet.transform.position = transform.position + new Vector3(0.7f, 0.7f, 0);
+                bullet.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
             }
             else
             {
-                a.transform.position = transform.position + new Vector3(-0.7f, 0.7f, 0);
-                a.transform.localScale = new Vector3(-1, 1, 1);
-                a.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
+                bullet.transform.position = transform.position + new Vector3(-0.7f, 0.7f, 0);
+                bullet.transform.localScale = new Vector3(-1, 1, 1);
+                bullet.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 550f);
             }
-            a.GetComponent<BulletController>().isCrit = havecrit;
-            a.GetComponent<BulletController>().damageBullet = damagePlayerGun * hs / 2;
+            bullet.GetComponent<BulletController>().isCrit = havecrit;
+            bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun * hs / 2;
 
         }
 
@@ -1470,12 +1467,12 @@ namespace Spine
             // (1, 0.1) is about 5.7 degrees and (-1, 0.1) about 174.3.
             randomCrit();
             float angleLocal = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-            GameObject a = Instantiate(bullet1, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleLocal)));
-            a.GetComponent<Rigidbody2D>().AddForce(dir * force);
-            a.GetComponent<BulletController>().isCrit = havecrit;
-            a.GetComponent<BulletController>().damageBullet = damagePlayerGun;
-            a.GetComponent<BulletController>().type = idGun;
-            a.transform.localScale = new Vector3(-1, 1, 1);
+            GameObject bullet = Instantiate(bullet1, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.Euler(new Vector3(0, 0, angleLocal)));
+            bullet.GetComponent<Rigidbody2D>().AddForce(dir * force);
+            bullet.GetComponent<BulletController>().isCrit = havecrit;
+            bullet.GetComponent<BulletController>().damageBullet = damagePlayerGun;
+            bullet.GetComponent<BulletController>().type = idGun;
+            bullet.transform.localScale = new Vector3(-1, 1, 1);
         }
         // tạo lazer
         void ShowbulletLaze(Vector3 pos)
@@ -1483,22 +1480,22 @@ namespace Spine
             if (countBullet > 0)
             {
                 AudioController.Instance.SoundGun5();
-                GameObject a;
+                GameObject beam;
                 if (isright)
                 {
-                    a = Instantiate(laze, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+                    beam = Instantiate(laze, transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
                 }
                 else
                 {
-                    a = Instantiate(laze, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
-                    a.transform.localScale = new Vector3(-1, 1, 1);
+                    beam = Instantiate(laze, transform.position + new Vector3(-pos.x, pos.y, pos.z), Quaternion.identity);
+                    beam.transform.localScale = new Vector3(-1, 1, 1);
                 }
                 // The beam is parented so it follows the player. It deals half gun damage and gets
                 // critGun as its crit chance.
-                a.transform.parent = transform;
-                a.GetComponent<CompleteAnim>().isR = isright;
-                a.GetComponent<CompleteAnim>().damage = damagePlayerGun / 2;
-                a.GetComponent<CompleteAnim>().chanceCrit = critGun;
+                beam.transform.parent = transform;
+                beam.GetComponent<CompleteAnim>().isR = isright;
+                beam.GetComponent<CompleteAnim>().damage = damagePlayerGun / 2;
+                beam.GetComponent<CompleteAnim>().chanceCrit = critGun;
                 countBullet--;
             }
             else
@@ -1683,23 +1680,23 @@ namespace Spine
         // Hàm show Skill 3 xoay
         private void ShowSkill3Xoay()
         {
-            GameObject a = Instantiate(skill3Xoay);
+            GameObject spin = Instantiate(skill3Xoay);
             // This is integer division by 5, so weapon levels 1 to 4 give 0, 5 to 9 give 1, and 10
             // to 14 give 2.
-            a.GetComponent<Skill3Xoay>().indexXoay = (GameManager.levelWeapon[idWp] / 5);
+            spin.GetComponent<Skill3Xoay>().indexXoay = (GameManager.levelWeapon[idWp] / 5);
             randomCrit();
             if (isright)
             {
-                a.transform.position = transform.position + new Vector3(0.4f, 1f, 0);
-                a.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 800f);
+                spin.transform.position = transform.position + new Vector3(0.4f, 1f, 0);
+                spin.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 800f);
             }
             else
             {
-                a.transform.position = transform.position + new Vector3(-0.4f, 1f, 0);
-                a.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 800f);
+                spin.transform.position = transform.position + new Vector3(-0.4f, 1f, 0);
+                spin.GetComponent<Rigidbody2D>().AddForce(-Vector2.right * 800f);
             }
-            a.GetComponent<BulletController>().isCrit = havecrit;
-            a.GetComponent<BulletController>().damageBullet = damagePlayerWp * 3;
+            spin.GetComponent<BulletController>().isCrit = havecrit;
+            spin.GetComponent<BulletController>().damageBullet = damagePlayerWp * 3;
         }
         // Trái
         public void MoveLeft()
@@ -1908,18 +1905,18 @@ namespace Spine
             }
         }
         // Hàm di chuyển player
-        void MovePlayer(float a)
+        void MovePlayer(float forceMove)
         {
             // This pushes once per action. isMove blocks repeats until CheckFinish clears it.
             if (!isMove)
             {
                 if (!isright)
                 {
-                    rigi.AddForce(-Vector2.right * a);
+                    rigi.AddForce(-Vector2.right * forceMove);
                 }
                 else
                 {
-                    rigi.AddForce(Vector2.right * a);
+                    rigi.AddForce(Vector2.right * forceMove);
                 }
                 isMove = true;
             }
@@ -1991,13 +1988,13 @@ namespace Spine
         }
         void randomCrit()
         {
-            int a = 0;
+            int critRoll = 0;
             // The 0 to 99 roll is compared with the percent, so 25 crits 25% of the time and 100
             // or more always crits.
-            a = UnityEngine.Random.Range(0, 100);
+            critRoll = UnityEngine.Random.Range(0, 100);
             if (!isGun)
             {
-                if (a < critWp)
+                if (critRoll < critWp)
                 {
                     havecrit = true;
                 }
@@ -2008,7 +2005,7 @@ namespace Spine
             }
             else
             {
-                if (a < critGun)
+                if (critRoll < critGun)
                 {
                     havecrit = true;
                 }
@@ -2037,8 +2034,7 @@ namespace Spine
             {
                 // The effect chance is maxEff percent per enemy hit. Weapon 0 has no effect, and
                 // guns never apply one.
-                int a = UnityEngine.Random.Range(0, 100);
-                if (a < maxEff)
+                if (UnityEngine.Random.Range(0, 100) < maxEff)
                 {
                     switch (idWp)
                     {
@@ -2065,9 +2061,9 @@ namespace Spine
         {
             AudioController.Instance.SoundLevelUp();
             SettextLevel();
-            GameObject a = (GameObject)Instantiate(Resources.Load("Eff/EffLevelUp"), transform.position, Quaternion.identity);
-            a.transform.parent = transform;
-            Destroy(a, 0.8f);
+            GameObject effLevelUp = (GameObject)Instantiate(Resources.Load("Eff/EffLevelUp"), transform.position, Quaternion.identity);
+            effLevelUp.transform.parent = transform;
+            Destroy(effLevelUp, 0.8f);
             // The same formula as Start, at the new level. Both health values and the bar are set
             // to full.
             HealthMaxPlayer = (2000f + (500f * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin);
@@ -2091,8 +2087,8 @@ namespace Spine
             if (GameManager.totalHP > 0 && !isDeath)
             {
                 GameManager.totalHP--;
-                GameObject a = (GameObject)Instantiate(Resources.Load("Eff/EffHp"), transform.position + new Vector3(0, 0.4f, 0), Quaternion.identity);
-                Destroy(a, 0.5f);
+                GameObject effHp = (GameObject)Instantiate(Resources.Load("Eff/EffHp"), transform.position + new Vector3(0, 0.4f, 0), Quaternion.identity);
+                Destroy(effHp, 0.5f);
                 BuffHealth();
                 SettextHP();
             }
@@ -2135,8 +2131,7 @@ namespace Spine
             // Each tick deals 1% of full health, so 200 at 20000, before the 0.9 to 1.1 scaling,
             // dodge and armor. There are six ticks 0.5 s apart, and each one can also cause a
             // knockdown.
-            int a = (int)(currentHealth / 100f);
-            getHit_Enemy(a);
+            getHit_Enemy((int)(currentHealth / 100f));
             if (countFire < 6)
             {
                 Invoke("Firerun", 0.5f);
