@@ -80,9 +80,9 @@ namespace Spine
         /// </summary>
         private float[] timeCdgun = new float[] { 1.5f, 1.2f, 4f, 7f, 1.5f, 1.8f };
         private float cdGun; //thời gian hồi 1 viên đạn
-        private float currentSpeed;
+        private float baseSpeed;
         /// <summary>
-        /// Stun and slow change this value, and currentSpeed restores it.
+        /// Stun and slow change this value, and baseSpeed restores it.
         /// </summary>
         private float speed = 4f; //tốc độ chạy
 
@@ -337,8 +337,8 @@ namespace Spine
             }
             // Base health grows as level^1.4. At level 10 it is 2000 + 500 * 25.12 = 14559, plus
             // healthSkin. A 30 percent bonus then adds 4367 after truncation.
-            HealthMaxPlayer = (2000f + (500f * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin);
-            HealthMaxPlayer += (int)(HealthMaxPlayer * percentHp / 100);
+            currentHealth = (2000f + (500f * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin);
+            currentHealth += (int)(currentHealth * percentHp / 100);
             // At level 10 with no skin this gives 50 + 500 = 550, shared by weapon and gun before
             // their own additions.
             damagePlayer = 50 + GameManager.levelPlayer * 50 + damageSkin;
@@ -361,10 +361,10 @@ namespace Spine
             critWp = critWp + percentCrit;
             maxBulletGun = DataController.numberBulletGun[idGun][GameManager.levelGun[idGun] - 1];
             maxEff = DataController.EffChanceWp[idWp][GameManager.levelWeapon[idWp] - 1];
-            // Both health values start equal. getHit_Enemy drains only HealthMaxPlayer.
-            currentHealth = HealthMaxPlayer;
-            // currentSpeed keeps the base run speed so that stun and slow can restore it.
-            currentSpeed = speed;
+            // Both health values start equal. getHit_Enemy drains only currentHealth.
+            HealthMaxPlayer = currentHealth;
+            // baseSpeed keeps the run speed so that stun and slow can restore it.
+            baseSpeed = speed;
         }
         // Hàm set vũ khí và súng lên player theo idWp idGun
         private void SetskeletonData()
@@ -794,14 +794,11 @@ namespace Spine
                         damage = damage / 2;
                     }
                 }
-                // HealthMaxPlayer is the pool that damage drains and that is tested against zero
-                // below. currentHealth keeps the full value used to refill the pool and to scale
-                // the bar.
-                HealthMaxPlayer = HealthMaxPlayer - damage;
-                // The bar's left edge moves by the damage as a fraction of currentHealth, the full
-                // value set at start, on level-up or on refill. For example, 1000 damage against
+                currentHealth = currentHealth - damage;
+                // The bar's left edge moves by the damage as a fraction of HealthMaxPlayer, the full
+                // value set at start or on level-up. For example, 1000 damage against
                 // 20000 shifts it by 0.05, and an x of -1 means an empty bar.
-                clipHealth.ClipRect = new Rect(clipHealth.ClipRect.x - (damage / currentHealth), 0, 1, 1);
+                clipHealth.ClipRect = new Rect(clipHealth.ClipRect.x - (damage / HealthMaxPlayer), 0, 1, 1);
 
                 if (!isDeath && damage != 0)
                 {
@@ -834,7 +831,7 @@ namespace Spine
 
             // This is checked even when the hit was ignored during a fall. isDeath guards it, so
             // Lose is called only once.
-            if (HealthMaxPlayer <= 0f && !isDeath) // chết
+            if (currentHealth <= 0f && !isDeath) // chết
             {
                 // isDeath must be set before "fall" plays, so that AnimationComplete does not
                 // chain into "up" and the body stays down.
@@ -2066,9 +2063,9 @@ namespace Spine
             Destroy(effLevelUp, 0.8f);
             // The same formula as Start, at the new level. Both health values and the bar are set
             // to full.
-            HealthMaxPlayer = (2000f + (500f * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin);
-            HealthMaxPlayer += (int)(HealthMaxPlayer * percentHp / 100);
-            currentHealth = HealthMaxPlayer;
+            currentHealth = (2000f + (500f * Mathf.Pow(GameManager.levelPlayer, 1.4f)) + healthSkin);
+            currentHealth += (int)(currentHealth * percentHp / 100);
+            HealthMaxPlayer = currentHealth;
             clipHealth.ClipRect = new Rect(0, 0, 1, 1);
         }
 
@@ -2095,8 +2092,8 @@ namespace Spine
         }
         public void BuffHealth()
         {
-            // This refills the drained pool to the full value kept in currentHealth.
-            HealthMaxPlayer = currentHealth;
+            // This refills currentHealth to the full value kept in HealthMaxPlayer.
+            currentHealth = HealthMaxPlayer;
             clipHealth.ClipRect = new Rect(0, 0, 1, 1);
         }
         // Hàm hết buff damage
@@ -2131,7 +2128,7 @@ namespace Spine
             // Each tick deals 1% of full health, so 200 at 20000, before the 0.9 to 1.1 scaling,
             // dodge and armor. There are six ticks 0.5 s apart, and each one can also cause a
             // knockdown.
-            getHit_Enemy((int)(currentHealth / 100f));
+            getHit_Enemy((int)(HealthMaxPlayer / 100f));
             if (countFire < 6)
             {
                 Invoke("Firerun", 0.5f);
@@ -2163,7 +2160,7 @@ namespace Spine
         void EndSock()
         {
             isSock = false;
-            speed = currentSpeed;
+            speed = baseSpeed;
             // This restores each child's own attack speed rather than a time scale of 1.
             playerchild[0].GetComponent<SkeletonAnimation>().timeScale = atkSpeedWp;
             playerchild[1].GetComponent<SkeletonAnimation>().timeScale = atkSpeedGun;
@@ -2192,14 +2189,14 @@ namespace Spine
                 effSlow.transform.localPosition = new Vector3(0.03f, 0.3f, 0f);
                 // The slow halves run speed and weapon attack speed for 3 s.
                 skeletonAnimationHead.timeScale = (isGun ? atkSpeedGun : atkSpeedWp) / 2f;
-                speed = currentSpeed / 2f;
+                speed = baseSpeed / 2f;
                 Invoke("EndSlow", 3f);
             }
         }
         void EndSlow()
         {
             isSlow = false;
-            speed = currentSpeed;
+            speed = baseSpeed;
             playerchild[0].GetComponent<SkeletonAnimation>().timeScale = atkSpeedWp;
             playerchild[1].GetComponent<SkeletonAnimation>().timeScale = atkSpeedGun;
             if (effSlow != null)
@@ -2210,7 +2207,7 @@ namespace Spine
         void CheckEndDead()
         {
             // On death this restores speed and time scale and removes the stun and slow effects.
-            speed = currentSpeed;
+            speed = baseSpeed;
             playerchild[0].GetComponent<SkeletonAnimation>().timeScale = atkSpeedWp;
             playerchild[1].GetComponent<SkeletonAnimation>().timeScale = atkSpeedGun;
             if (effSock != null)
